@@ -7,7 +7,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;

@@ -5,8 +5,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Controllers.Interfaces;
 using BelraVio.OutlookConnectUp.DbRepositories.Db.Interfaces;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables.Uploadables;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Modals;
 using BelraVio.OutlookConnectUp.Providers.Enums;

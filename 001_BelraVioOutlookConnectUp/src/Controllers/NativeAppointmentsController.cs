@@ -8,8 +8,6 @@ using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
-using BelraVio.OutlookConnectUp.DbRepositories.DbNapts.Tables;
 using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.Common;

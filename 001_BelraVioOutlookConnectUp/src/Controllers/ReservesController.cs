@@ -6,7 +6,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure.AppDialogs;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;

@@ -4,7 +4,6 @@ using System.Linq;
 using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Dtos;
 using Microsoft.Office.Interop.Outlook;
 

@@ -7,7 +7,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Models;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
-using BelraVio.OutlookConnectUp.DbRepositories.Tables;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Extensions;

@@ -5,7 +5,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.DbRepositories.Db;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Session;
 using Microsoft.Office.Interop.Outlook;
 

@@ -8,7 +8,6 @@ using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Outlook.Services;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using Microsoft.Office.Interop.Outlook;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Session;

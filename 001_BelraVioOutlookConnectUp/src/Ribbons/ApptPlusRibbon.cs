@@ -13,7 +13,6 @@ using System.Windows.Forms;
 
 namespace BelraVio.OutlookConnectUp.Ribbons
 {
-    using DbRepositories.Db.Tables;
 
     [ComVisible(true)]
     public class ApptPlusRibbon : IRibbonExtensibility

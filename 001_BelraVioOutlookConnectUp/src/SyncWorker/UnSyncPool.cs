@@ -4,7 +4,6 @@ using System.Linq;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
 

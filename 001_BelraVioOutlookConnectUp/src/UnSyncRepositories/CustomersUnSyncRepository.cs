@@ -2,7 +2,6 @@ using System.Linq;
 using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Extensions;
 
 namespace BelraVio.OutlookConnectUp.UnSyncRepositories

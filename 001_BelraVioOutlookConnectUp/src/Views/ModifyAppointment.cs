@@ -19,7 +19,6 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using Defaults = BelraVio.OutlookConnectUp.Common.Enums.Defaults;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Tables;
 using BelraVio.OutlookConnectUp.Infraestructure;
 using BelraVio.OutlookConnectUp.Dtos.Repo;
 using BelraVio.OutlookConnectUp.Managers;
