@@ -80,4 +80,9 @@ namespace BelraVio.OutlookConnectUp
             SyncApp.StopTimer();
         }
     }
+
+    internal sealed partial class Globals
+    {
+        private static ThisAddin _ThisAddin;
+    }
 }

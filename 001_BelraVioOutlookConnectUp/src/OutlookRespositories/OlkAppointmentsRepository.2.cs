@@ -12,9 +12,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 {
     /// <summary>
     /// Repository for Outlook calendar items. The shared item access, such as GetItem, comes from
-    /// OlkBaseRepository.
+    /// the other parts of this partial class.
     /// </summary>
-    public class OlkAppointmentsRepository : OlkBaseRepository
+    public partial class OlkAppointmentsRepository : OlkBaseRepository
     {
         /// <summary>
         /// Rewrites an existing Outlook appointment from a booking-service appointment: start and
@@ -768,7 +768,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                         }
                         else
                         {
-                            apptBody = !string.IsNullOrEmpty(osAppt.SalvageReason) ? aptFld.DisplayName + " : " + osAppt.DealerName.ToString() : "";
+                            apptBody = !string.IsNullOrEmpty(osAppt.SalvageReason) ? aptFld.DisplayName + " : " + osAppt.SalvageReason.ToString() : "";
                         }
                     }
                     if (aptFld.FieldName.ToLower() == "certnumber")

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.Common;
-using BelraVio.OutlookConnectUp.Common.Models;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Extensions;
+using Enums = BelraVio.OutlookConnectUp.Common.Enums;
 
 namespace BelraVio.OutlookConnectUp.OutlookRespositories
 {
@@ -84,6 +84,24 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 countLocalAddons == countMasterAddons &&
                 localAppointment.CustomerId == Convert.ToInt32(masterAppointment.customerId) &&
                 localAppointment.CustomerNotes == masterAppointment.externalNotes)
+            {
+                return Enums.ApptLocalStatus.Exist;
+            }
+            return Enums.ApptLocalStatus.Modified;
+        }
+
+        /// <summary>
+        /// Validate if the recurring master reserve matches the local reserve
+        /// </summary>
+        /// <param name="masterAppointment"></param>
+        /// <param name="localAppointment"></param>
+        /// <returns></returns>
+        private Enums.ApptLocalStatus ValidateReserve(Dtos.RecurringMasterDto.MasterAppointment masterAppointment,
+            TrackedAppointment localAppointment)
+        {
+            if (localAppointment.StartTimestamp == masterAppointment.startTimeStamp &&
+                localAppointment.EndTimestamp == masterAppointment.endTimeStamp &&
+                localAppointment.LastUpdatedTimestamp == masterAppointment.lastUpdateTimestamp)
             {
                 return Enums.ApptLocalStatus.Exist;
             }
@@ -546,11 +564,11 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 restrictedItems.ShutDownAllInstances();
                 lstItem.ShutDownAllInstances();
 
-                if (restrictedItems != null)
+                if (restrictedItems != null && Marshal.IsComObject(restrictedItems))
                     Marshal.ReleaseComObject(restrictedItems);
-                if (calendarFolder != null)
+                if (calendarFolder != null && Marshal.IsComObject(calendarFolder))
                     Marshal.ReleaseComObject(calendarFolder);
-                if (calendarItems != null)
+                if (calendarItems != null && Marshal.IsComObject(calendarItems))
                     Marshal.ReleaseComObject(calendarItems);
 
                 return mockItems;
@@ -573,11 +591,11 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 lstItem.ShutDownAllInstances();
                 calendarItems.ShutDownAllInstances();
 
-                if (restrictedItems != null)
+                if (restrictedItems != null && Marshal.IsComObject(restrictedItems))
                     Marshal.ReleaseComObject(restrictedItems);
-                if (calendarFolder != null)
+                if (calendarFolder != null && Marshal.IsComObject(calendarFolder))
                     Marshal.ReleaseComObject(calendarFolder);
-                if (calendarItems != null)
+                if (calendarItems != null && Marshal.IsComObject(calendarItems))
                     Marshal.ReleaseComObject(calendarItems);
 
                 return mockItems;

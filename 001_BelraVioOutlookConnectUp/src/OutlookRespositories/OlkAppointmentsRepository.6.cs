@@ -1,10 +1,7 @@
-using BelraVio.Edition;
 using BelraVio.OutlookConnectUp.Common;
-using BelraVio.OutlookConnectUp.DbAdapters.Appointments;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.Dtos.Models;
 using BelraVio.OutlookConnectUp.Extensions;
 using Microsoft.Office.Interop.Outlook;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.DbRepositories.Db;
+using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Session;
 using Microsoft.Office.Interop.Outlook;
 
@@ -45,7 +45,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 // A room id of zero or less means no room, so the subject gets no prefix.
                 if (osAppt.RoomId > 0)
                 {
-                    var room = TrackedRooms.GetRoomById(osAppt.RoomId);
+                    var room = Db.Tables.TrackedRooms.GetRoomById(osAppt.RoomId);
                     roomName = room.FirstOrDefault().DisplayName;
                 }
                 // A caller that already knows the status passes it in to skip the lookup;
@@ -71,7 +71,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 }
 
                 var olAppt = calendar.Items.Add(OlItemType.olAppointmentItem) as AppointmentItem;
-                string clientTimeZoneOffSet = TrackedLocations.GetTimeZoneOffSetForTheLocation(osAppt.ClientId);
+                string clientTimeZoneOffSet = Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(osAppt.ClientId);
 
                 // The offset is compared in whole and fractional hours against the local base
                 // offset, so daylight saving is not counted; when they match, the timestamps are
@@ -140,7 +140,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             try
             {
                 // Only the first tracked Outlook id for the appointment is deleted.
-                string appointmentOutlookId = TrackedAppointments.GetAppts(id).Select(a => a.OutlookId).FirstOrDefault();
+                string appointmentOutlookId = Db.Tables.TrackedAppointments.GetAppts(id).Select(a => a.OutlookId).FirstOrDefault();
 
                 if (appointmentOutlookId != null)
                 {

@@ -6,7 +6,6 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Outlook.Services;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
@@ -14,6 +13,7 @@ using Microsoft.Office.Interop.Outlook;
 using System.Runtime.InteropServices;
 using Repo = BelraVio.OutlookConnectUp.Dtos.Repo;
 using RaptDetail = BelraVio.OutlookConnectUp.DbModel.RaptDetail;
+using Exception = System.Exception;
 
 
 namespace BelraVio.OutlookConnectUp.OutlookRespositories
@@ -45,7 +45,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			string bookablePersonName = string.Empty;
 
 			string calendarName = AppConfig.CalendarName;
-			string _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(apiRaptMaster.ClientId);
+			string _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(apiRaptMaster.ClientId);
 
 			try
 			{
@@ -72,7 +72,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 	            roomName = "";
 			    if (apiRaptMaster.RoomId > 0)
 			    {
-			        var rooomdetails = TrackedRooms.GetRoomById(apiRaptMaster.RoomId);
+			        var rooomdetails = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(apiRaptMaster.RoomId);
 			        // The room name ends with " |" so that it reads as a prefix before the client
 			        // name.
 			        roomName = rooomdetails.FirstOrDefault().DisplayName + " |";
@@ -160,8 +160,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 				
 				// These COM objects are released only after their last use. Nothing below may
 				// touch olkItem or recurrence.
-				if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-				if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+				if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+				if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 				
 	            SessionState.AllowOutlookEventsPropagation();
 	           	
@@ -277,7 +277,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 
            var notExists = occurrenceList.Where(x => !localMasterIds.Contains(x.Start.ToApiDateTimeString()));
 
-           return notExists.ToHashSet();
+           return EnumerableExtensions.ToHashSet(notExists);
        }
 
        public IList<MockAppointmentItem> GetAppointments()
@@ -492,7 +492,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
        			
        			foreach(var details in raptList)
        			{		
-       				var _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(details.ClientId);
+       				var _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(details.ClientId);
        				                 
                   notes = string.Empty;
                   if(details.Services != null)
@@ -511,7 +511,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                  var roomName = string.Empty;
        		           if (details.RoomId > 0)
    		           {
-	                    var rooomdetails = TrackedRooms.GetRoomById(details.RoomId);
+	                    var rooomdetails = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(details.RoomId);
                       roomName = rooomdetails.FirstOrDefault().DisplayName;
    		          }
             
@@ -580,9 +580,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			
 			                var occurence = olkRecur.GetOccurrence(locOcc.Start);
 			                occurence.Delete();
-			                if(outlookaApp != null) Marshal.ReleaseComObject(outlookaApp);
-			                if(occurence != null) Marshal.ReleaseComObject(occurence);
-			                if(occurence != null) Marshal.ReleaseComObject(occurence);
+			                if(outlookaApp != null && Marshal.IsComObject(outlookaApp)) Marshal.ReleaseComObject(outlookaApp);
+			                if(occurence != null && Marshal.IsComObject(occurence)) Marshal.ReleaseComObject(occurence);
+			                if(occurence != null && Marshal.IsComObject(occurence)) Marshal.ReleaseComObject(occurence);
                 
             }
         }
@@ -598,7 +598,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             var apiDetailsList = apiDetails.Item1.ToList();
             // The offset comes from the first API detail, so the list must not be empty and all
             // details are treated as being in that location.
-            string _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(apiDetailsList[0].ClientId);
+            string _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(apiDetailsList[0].ClientId);
             var removeLst = apiDetails.Item1.Select(x => Convert.ToDateTime(x.StartTimestamp).ToString("dd/MM/yyyy")).ToList();
             var entryId = string.Empty;
             try
@@ -638,9 +638,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 
                         var occurence = olkRecur.GetOccurrence(val.Start);
                         occurence.Delete();
-                        if (outlookaApp != null) Marshal.ReleaseComObject(outlookaApp);
-                        if (occurence != null) Marshal.ReleaseComObject(occurence);
-                        if (occurence != null) Marshal.ReleaseComObject(occurence);
+                        if (outlookaApp != null && Marshal.IsComObject(outlookaApp)) Marshal.ReleaseComObject(outlookaApp);
+                        if (occurence != null && Marshal.IsComObject(occurence)) Marshal.ReleaseComObject(occurence);
+                        if (occurence != null && Marshal.IsComObject(occurence)) Marshal.ReleaseComObject(occurence);
                     }
                 }
             }            
@@ -671,7 +671,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             if(masterAppointment.appointmentService[0].appointmentServiceRoom.Count() > 0)
             {
    				int roomId = Convert.ToInt32(masterAppointment.appointmentService[0].appointmentServiceRoom[0].roomId);
-   				var rooomdetails = TrackedRooms.GetRoomById(roomId);
+   				var rooomdetails = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(roomId);
    				roomName = rooomdetails.FirstOrDefault().DisplayName;	
 				// The room prefix goes into subjectData before GetSubjectdata runs, because that
 				// method appends the customer and service text after it.
@@ -693,7 +693,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			try
 			{
 			
-			String _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(clientId);
+			String _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(clientId);
 		    var TypeId = masterAppointment.appointmentService[0].serviceId;
             var ClientWorkstationNotes = masterAppointment.externalNotes;
 
@@ -749,8 +749,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 mockAppointmentItem.End = recurringAppointmentSchedule.endDate.ToDateTime();
                 olkItem.ShutDownAllInstances();
 			
-				if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-				if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+				if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+				if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 
 				return mockAppointmentItem;
 			}
@@ -759,7 +759,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			   try
 			   {
 				
-					String _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(clientId);
+					String _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(clientId);
 		            var TypeId = masterAppointment.appointmentService[0].serviceId;
             		var ClientWorkstationNotes = masterAppointment.externalNotes;
 
@@ -797,8 +797,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 		            mockAppointmentItem.End = recurringAppointmentSchedule.endDate.ToDateTime();
 		            olkItem.ShutDownAllInstances();
 			
-					if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-					if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+					if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+					if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 
 					return mockAppointmentItem;
 				}
@@ -1077,7 +1077,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
            	    SessionState.GetDateTimeRangeToSync();
            		var primaryDateRange = SessionState.RecurringDateRange;
            		
-           		var _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(noPresentRapts.clientId);
+           		var _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(noPresentRapts.clientId);
 				var calendarName = AppConfig.CalendarName;
 				
 				MAPIFolder primaryCalendar;
@@ -1103,7 +1103,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 	            if(noPresentRapts.masterAppointment.appointmentService[0].appointmentServiceRoom.Count() > 0)
 	            {
 	   				int roomId= Convert.ToInt32(noPresentRapts.masterAppointment.appointmentService[0].appointmentServiceRoom[0].roomId);
-	   				var rooomdetails = TrackedRooms.GetRoomById(roomId);
+	   				var rooomdetails = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(roomId);
 	                roomName = rooomdetails.FirstOrDefault().DisplayName;	
 					// The room prefix goes into subjectData before GetSubjectdata runs, because
 					// that method appends the customer and service text after it.
@@ -1165,8 +1165,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 mockAppointmentItem.End = Convert.ToDateTime(noPresentRapts.masterAppointment.endTimeStamp);
                 olkItem.ShutDownAllInstances();                
                 
-				if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-				if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+				if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+				if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 				
                	SessionState.AllowOutlookEventsPropagation();
                
@@ -2086,7 +2086,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
        		{
 		        var roomDetails = rapt.masterAppointment.appointmentService[0].appointmentServiceRoom[0];
 		        var roomDetailsId = Convert.ToInt32(roomDetails.roomId);
-		        var roomId = TrackedRooms.GetRoomById(roomDetailsId);
+		        var roomId = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(roomDetailsId);
 		        roomName = roomId.FirstOrDefault().DisplayName;
 				subjectData = subjectData+roomName+" |";
        		}
@@ -2108,7 +2108,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			        SessionState.GetDateTimeRangeToSync();
        	            var primaryDateRange = SessionState.RecurringDateRange;
 
-       		var _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(rapt.clientId);
+       		var _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(rapt.clientId);
        		
 		        olkItem.RequiredAttendees = AppointmentUtils.GetAttendies(rapt.customerId);
 				olkItem.Subject = subject;
@@ -2159,8 +2159,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 mockAppointmentItem.End = rapt.masterAppointment.endTimeStamp.ToDateTime();
                 olkItem.ShutDownAllInstances();
 			
-				if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-				if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+				if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+				if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 				
 				return mockAppointmentItem;
 			}
@@ -2169,7 +2169,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			    SessionState.GetDateTimeRangeToSync();
        	        var primaryDateRange = SessionState.RecurringDateRange;
 
-       		var _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(rapt.clientId);
+       		var _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(rapt.clientId);
        		
 		        olkItem.RequiredAttendees = AppointmentUtils.GetAttendies(rapt.customerId);
 				olkItem.Subject = subject;
@@ -2215,8 +2215,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 mockAppointmentItem.End = rapt.masterAppointment.endTimeStamp.ToDateTime();
                 olkItem.ShutDownAllInstances();
 			
-				if(olkItem != null) Marshal.ReleaseComObject(olkItem);
-				if(recurrence != null) Marshal.ReleaseComObject(recurrence);
+				if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
+				if(recurrence != null && Marshal.IsComObject(recurrence)) Marshal.ReleaseComObject(recurrence);
 
 				return mockAppointmentItem;
 			}
@@ -2246,7 +2246,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
                 customerName = "";
             }
-            var services = TrackedServices.GetServices(serviceId, clientId);
+            var services = DbRepositories.Db.Tables.TrackedServices.GetServices(serviceId, clientId);
             foreach(var service in services)
             {
             	// When several services come back, the title of the last one is used.
@@ -2257,7 +2257,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
             foreach(var ids in addonIds)
             {
-            	var addonservices = TrackedServices.GetServices(ids, clientId);
+            	var addonservices = DbRepositories.Db.Tables.TrackedServices.GetServices(ids, clientId);
             	
                 foreach(var service in addonservices)
             	{
@@ -2701,7 +2701,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                     olkItem.Save();
                     olkItem.ShutDownAllInstances();
 
-                    if(olkItem != null) Marshal.ReleaseComObject(olkItem);
+                    if(olkItem != null && Marshal.IsComObject(olkItem)) Marshal.ReleaseComObject(olkItem);
                 }
                 catch (Exception ex)
                 {
@@ -2716,12 +2716,12 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             // is taken from the field, which ends up holding the same text as the returned
             // subject.
             subjectData = null;
-            var _offset = TrackedLocations.GetTimeZoneOffSetForTheLocation(updatedRaptDetail.ClientId);
+            var _offset = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(updatedRaptDetail.ClientId);
        		var roomName = string.Empty;
             if (updatedRaptDetail.RoomId >0 )
        		{
 		        var roomDetailsId = Convert.ToInt32(updatedRaptDetail.RoomId);
-		        var roomId = TrackedRooms.GetRoomById(roomDetailsId);
+		        var roomId = DbRepositories.Db.Tables.TrackedRooms.GetRoomById(roomDetailsId);
 		        roomName = roomId.FirstOrDefault().DisplayName;
 				subjectData = subjectData+roomName+"|";
        		}

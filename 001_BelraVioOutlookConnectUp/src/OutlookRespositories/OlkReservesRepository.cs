@@ -20,7 +20,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         {
             try
             {
-                string timeZone = TrackedLocations.GetTimeZoneOffSetForTheLocation(appointmentRecurrent.ClientId);
+                string timeZone = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(appointmentRecurrent.ClientId);
 
                 string calendarName = AppConfig.CalendarName;
 
@@ -80,12 +80,12 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         /// </summary>
         public AppointmentItem Update(AppointmentRecurrentDto appointmentRecurrent)
         {
-           TrackedAppointment apItem =TrackedAppointments.GetItem(appointmentRecurrent.Id);
+           TrackedAppointment apItem =DbRepositories.Db.Tables.TrackedAppointments.GetItem(appointmentRecurrent.Id);
 
-           string notes=PrivateAppointments.GetPrivateItemCustomerNotes(apItem.OutlookId);
+           string notes=DbRepositories.Db.Tables.PrivateAppointments.GetPrivateItemCustomerNotes(apItem.OutlookId);
 
            AppointmentItem oItem = Outlook.Services.Appointments.GetItem(apItem.OutlookId);
-            string timeZone = TrackedLocations.GetTimeZoneOffSetForTheLocation(appointmentRecurrent.ClientId);
+            string timeZone = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(appointmentRecurrent.ClientId);
             bool updateResult = true;
             if (!(Convert.ToDouble(timeZone) == TimeZoneInfo.Local.BaseUtcOffset.TotalHours))
             {
@@ -152,7 +152,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         {
             try
             {
-                string timeZone = TrackedLocations.GetTimeZoneOffSetForTheLocation(apItem.ClientId);
+                string timeZone = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(apItem.ClientId);
 
                 if (!(Convert.ToDouble(timeZone) == TimeZoneInfo.Local.BaseUtcOffset.TotalHours))
                 {
@@ -193,7 +193,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         {
             try
             {
-                string timeZone = TrackedLocations.GetTimeZoneOffSetForTheLocation(apItem.ClientId);
+                string timeZone = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(apItem.ClientId);
                 oItem.Start = Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(apItem.StartTimestamp, timeZone));
                 oItem.End = Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(apItem.EndTimestamp, timeZone));
                 oItem.Categories = AppConfig.ReservesCategory != "" ? AppConfig.ReservesCategory : "";

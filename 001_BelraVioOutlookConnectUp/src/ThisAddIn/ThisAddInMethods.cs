@@ -14,9 +14,9 @@ using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.PanelModel;
 using BelraVio.OutlookConnectUp.Session;
 using TrackedAppointment = BelraVio.OutlookConnectUp.DbModel.TrackedAppointment;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 
 
 
