@@ -11,7 +11,7 @@ namespace BelraVio.Tests
         public void Migration_adds_its_column_to_the_encrypted_database()
         {
             var file = Path.Combine(Profile.Fresh(), "aplus.db");
-            using (var db = new SQLiteConnection($"Data Source ={file};Password=YOUR_DB_PASSWORD"))
+            using (var db = new SQLiteConnection($"Data Source ={file};Password=DB_PASSWORD_PLACEHOLDER"))
             {
                 db.Open();
                 new SQLiteCommand("CREATE TABLE UnSyncItemsPool (Id INTEGER PRIMARY KEY);", db).ExecuteNonQuery();
@@ -19,7 +19,7 @@ namespace BelraVio.Tests
 
             new Migration_20160113_AddErrorCodeToUnSyncItemsTable().Migrate();
 
-            using (var db = new SQLiteConnection($"Data Source ={file};Password=YOUR_DB_PASSWORD"))
+            using (var db = new SQLiteConnection($"Data Source ={file};Password=DB_PASSWORD_PLACEHOLDER"))
             {
                 db.Open();
                 new SQLiteCommand("INSERT INTO UnSyncItemsPool (ErrorCode) VALUES (7);", db).ExecuteNonQuery();

@@ -6,6 +6,7 @@ using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
 using Dapper;
 using Microsoft.Office.Interop.Outlook;
+using Exception = System.Exception;
 
 namespace BelraVio.OutlookConnectUp.DbRepositories
 {

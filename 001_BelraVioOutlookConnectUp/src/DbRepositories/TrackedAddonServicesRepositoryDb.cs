@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dapper;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.Constants;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.DbModel;
 

@@ -6,7 +6,6 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
 	using BelraVio.OutlookConnectUp.Common;
 	using System.Windows.Forms;
 	using BelraVio.OutlookConnectUp.DbModel;
-	using BelraVio.Support.DTO;
 	using Dapper;
 	using BelraVio.OutlookConnectUp.Extensions;
 	using BelraVio.OutlookConnectUp.Dtos;

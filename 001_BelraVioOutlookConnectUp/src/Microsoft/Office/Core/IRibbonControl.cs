@@ -4,10 +4,10 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Core
 {
     /// <summary>
-    /// The GUID and TypeIdentifier make the runtime treat this as the same type as Office's own
-    /// ribbon control interface.
+    /// The GUID matches Office's own ribbon control interface. No TypeIdentifier: with it the
+    /// compiler hides the type from other assemblies, so Outlook's host could not implement it.
     /// </summary>
-    [ComImport, GuidAttribute("000C0395-0000-0000-C000-000000000046"), TypeIdentifier]
+    [ComImport, GuidAttribute("000C0395-0000-0000-C000-000000000046")]
     public interface IRibbonControl
     {
         /// <summary>

@@ -3,10 +3,10 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Core
 {
     /// <summary>
-    /// The GUID and TypeIdentifier make this the same type as Office's ribbon UI interface, which
-    /// Office hands to the ribbon's onLoad callback. The add-in calls none of its members.
+    /// The GUID matches Office's ribbon UI interface, which Office hands to the ribbon's onLoad
+    /// callback. The add-in calls none of its members. No TypeIdentifier, as for IRibbonControl.
     /// </summary>
-    [ComImport, GuidAttribute("000C03A7-0000-0000-C000-000000000046"), TypeIdentifier]
+    [ComImport, GuidAttribute("000C03A7-0000-0000-C000-000000000046")]
     public interface IRibbonUI
     {
     }

@@ -1,0 +1,1 @@
+CREATE TABLE TrackedNapts (Id INTEGER PRIMARY KEY AUTOINCREMENT, SubjectReason TEXT, StartTimeStamp DATETIME, EndTimeStamp DATETIME, IsPrivate BOOLEAN NOT NULL, ApiId INTEGER, OutlookId TEXT, Synced BOOLEAN, CalendarName TEXT, SyncAppStatus TEXT);

@@ -1,0 +1,1 @@
+CREATE TABLE PrivateAppointments (Id INTEGER PRIMARY KEY AUTOINCREMENT, ClientId INTEGER, Services INTEGER, ClientMasterId INTEGER, EmployeeId INTEGER, CustomerId INTEGER, NumberInGroup INTEGER, StartTimestamp TEXT, EndTimestamp TEXT, StatusId INTEGER, Type INTEGER, OutlookId TEXT);

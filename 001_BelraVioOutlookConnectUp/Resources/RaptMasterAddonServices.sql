@@ -1,0 +1,1 @@
+CREATE TABLE RaptMasterAddonServices (Id INTEGER PRIMARY KEY AUTOINCREMENT, TrackedRecurringId INTEGER, ServiceId INTEGER);

@@ -1,0 +1,1 @@
+CREATE TABLE RecurringTrackedNapts (Id INTEGER PRIMARY KEY AUTOINCREMENT, SubjectReason TEXT, StartTimeStamp DATETIME, EndTimeStamp DATETIME, OutlookId TEXT);

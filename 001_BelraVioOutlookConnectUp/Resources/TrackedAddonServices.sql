@@ -1,0 +1,1 @@
+CREATE TABLE TrackedAddonServices (Id INTEGER PRIMARY KEY AUTOINCREMENT,TrackedAppointmentId INTEGER,ServiceId INTEGER);

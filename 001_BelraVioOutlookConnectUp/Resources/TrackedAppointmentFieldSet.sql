@@ -1,0 +1,1 @@
+CREATE TABLE TrackedAppointmentFieldSet (Id INTEGER, FieldName TEXT, DisplayName TEXT, CustomerViewRegistration TEXT, AdminCustomerView TEXT, AdminCreateAppointment TEXT, FieldType TEXT, SortOrder INTEGER);

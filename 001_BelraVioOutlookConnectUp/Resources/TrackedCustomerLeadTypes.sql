@@ -1,0 +1,1 @@
+CREATE TABLE TrackedCustomerLeadTypes (Id INTEGER, ClientId INTEGER, Description TEXT, SortOrder INTEGER);

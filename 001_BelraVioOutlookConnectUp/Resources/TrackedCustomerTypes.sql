@@ -1,0 +1,1 @@
+CREATE TABLE TrackedCustomerTypes (Id INTEGER, ClientId INTEGER, Description TEXT, SortOrder INTEGER);

@@ -1,0 +1,1 @@
+CREATE TABLE TrackedEmployees (Id INTEGER, LastName TEXT, FirstName TEXT);

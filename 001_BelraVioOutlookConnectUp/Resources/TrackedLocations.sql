@@ -1,0 +1,1 @@
+CREATE TABLE TrackedLocations (Id INTEGER PRIMARY KEY NOT NULL, ClientID INT NOT NULL, LocationName STRING );

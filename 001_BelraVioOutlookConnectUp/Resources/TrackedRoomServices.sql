@@ -1,0 +1,1 @@
+CREATE TABLE TrackedRoomServices (Id INTEGER,ClientId INTEGER,ServiceId INTEGER,RoomId INTEGER);

@@ -1,0 +1,1 @@
+CREATE TABLE TrackedRooms (Id INTEGER,ClientId INTEGER,Name STRING,DisplayName STRING,Status INTEGER);

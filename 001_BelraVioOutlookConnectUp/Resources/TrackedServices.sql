@@ -1,0 +1,1 @@
+CREATE TABLE TrackedServices (Id INTEGER, ClientId INTEGER, Title TEXT, Description TEXT, Type INTEGER);
