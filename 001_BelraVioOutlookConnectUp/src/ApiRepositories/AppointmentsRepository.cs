@@ -10,7 +10,6 @@ using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.Sync;
 using Newtonsoft.Json;
 using RestSharp;
 using Appointment = Microsoft.Office.Interop.Outlook.AppointmentItem;
@@ -20,6 +19,7 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
     public class AppointmentsRepository : BaseRepository
     {
         private const string ResourceName = "appointments";
+        private static DbRepositories.TrackedCustomersRepository TrackedCustomers => DbRepositories.Db.Tables.TrackedCustomers;
 
         public ResponseHandlerDto<IEnumerable<AppointmentRecurrentDto>> GetAllAppointments(DateTime appointmentsLastSync, int page = 0)
         {

@@ -4,7 +4,6 @@ using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;
-using Api.Services;
 using Newtonsoft.Json;
 using RestSharp;
 using System;
@@ -66,9 +65,9 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
                 AppConfig.EmployeeId = auth.details.employeeId;
                 AppConfig.TokenCreatedTimeStamp = DateTime.Now.ToApiDateTimeString();
                 ConfigContext.SaveConfiguration(AppConfig);
-                AppConfig.AppointmentMethod = AppointmentsGrid.GetAppointmentMethodType(-1);
-                AppConfig.RoomSharing = AppointmentsGrid.GetRoomsSharingStatus();
-                if (Equals(Employees.GetEmployeeDetails(), 5))//view only
+                AppConfig.AppointmentMethod = Api.Services.AppointmentsGrid.GetAppointmentMethodType(-1);
+                AppConfig.RoomSharing = Api.Services.AppointmentsGrid.GetRoomsSharingStatus();
+                if (Equals(Api.Services.Employees.GetEmployeeDetails(), 5))//view only
                     SessionState.SetResponseCode(ResponseCodes.ViewOnlyUser);
                 ConfigContext.SaveConfiguration(AppConfig);
                 if (AppConfig.AppointmentMethod == 2)

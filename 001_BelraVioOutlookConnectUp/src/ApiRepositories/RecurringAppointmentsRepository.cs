@@ -5,13 +5,12 @@ using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.Exceptions;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;
 using RestSharp;
 using Newtonsoft.Json;
 using CustomerDto = BelraVio.OutlookConnectUp.Dtos.CustomerDto;
-using LocationDto = BelraVio.OutlookConnectUp.Dtos.LocationDto;
+using LocationDto = BelraVio.OutlookConnectUp.Dtos.LocationsDto;
 
 
 namespace BelraVio.OutlookConnectUp.ApiRepositories
@@ -90,7 +89,7 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
                 return responseObject != null
                     ? responseHandler.SendResponse(responseHandler.ResponseObject, responseHandler.ResponseMessage,
                         responseHandler.ResponseStatusId)
-                    : responseHandler.SendNullResponse<Repo>();
+                    : responseHandler.SendNullResponse<Repo.RootObject>();
 
             }
 
@@ -322,7 +321,7 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
             return responseObject != null
                 ? responseHandler.SendResponse(responseHandler.ResponseObject, responseHandler.ResponseMessage,
                     responseHandler.ResponseStatusId)
-                : responseHandler.SendNullResponse<Repo>();
+                : responseHandler.SendNullResponse<Repo.RootObject>();
         }
 
 

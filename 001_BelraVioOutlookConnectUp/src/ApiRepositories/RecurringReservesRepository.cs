@@ -8,7 +8,6 @@ using BelraVio.OutlookConnectUp.Dtos;
 
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.Support.OutlookCalendar.AppointmentService.Implementations.AppService;
 using RestSharp;
 using RestSharp.Deserializers;
 

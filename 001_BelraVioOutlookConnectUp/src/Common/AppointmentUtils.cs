@@ -6,6 +6,7 @@ using BelraVio.OutlookConnectUp.Session;
 using System.Net;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.Common.Enums;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 
 namespace BelraVio.OutlookConnectUp.Common
 {

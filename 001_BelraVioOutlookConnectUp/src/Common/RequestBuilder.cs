@@ -27,7 +27,7 @@ namespace BelraVio.OutlookConnectUp.Common
         /// The configuration is read on every construction, so the token is whatever is current at
         /// that moment. The default timeout of 1000000 ms is about 16.7 minutes.
         /// </summary>
-        public RequestBuilder(string uri, Method method, int timeOut = 1000000)
+        public RequestBuilder(string uri, Method method = Method.GET, int timeOut = 1000000)
         {
             var config = ConfigContext.ReadConfiguration();
             Request = new RestRequest(uri, method) { Timeout = timeOut };

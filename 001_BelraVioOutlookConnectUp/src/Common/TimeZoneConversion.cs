@@ -25,7 +25,7 @@ namespace BelraVio.OutlookConnectUp.Common
         /// Takes a client wall-clock time and its hour offset and returns local time as 12-hour
         /// text with an AM/PM marker.
         /// </summary>
-        public static string ConvertClientTimeZoneNativeTimeZone(string dateTime, string offSet)
+        public static string ConvertClientTimeZoneNativeTimeZone(this string dateTime, string offSet)
         {
             string _offSet = offSet;
             DateTime sourceTime = System.Convert.ToDateTime(dateTime);

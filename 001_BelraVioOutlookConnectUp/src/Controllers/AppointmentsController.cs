@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api;
+using BelraVio.OutlookConnectUp.ApiRepositories;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
-using BelraVio.OutlookConnectUp.DbRepositories.Db;
+using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook;
+using BelraVio.OutlookConnectUp.OutlookRespositories;
 using BelraVio.OutlookConnectUp.Session;
 using AppointmentItem = Microsoft.Office.Interop.Outlook.AppointmentItem;
 
@@ -428,11 +428,11 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 {
                     // A new row still reports success with the CreateAppointment message; the
                     // update branch uses that same success message.
-                    response = AddNewAppointment(apiAppointment, outlookId, dbApptType, services, addonservices) ? ResponseHandlerHelpers.ReturnBooleanRespose(SucceedMessages.Appointments.CreateAppointment) : ResponseHandlerHelpers.ReturnBooleanRespose(FailMessages.Appointments.CouldNotSaveAppointment, FailCodes.Appoitments.CouldNotSaveAppointment, false);
+                    response = AddNewAppointment(apiAppointment, outlookId, dbApptType, services, addonservices) ? ResponseHandlerHelpers.ReturnBooleanRespose(SucceedMessages.Appointments.CreateAppointment, 0, true) : ResponseHandlerHelpers.ReturnBooleanRespose(FailMessages.Appointments.CouldNotSaveAppointment, FailCodes.Appoitments.CouldNotSaveAppointment, false);
                 }
                 else
                 {
-                    response = UpdateAppointment(apiAppointment, outlookId, dbApptType, dbAppt, services, addonservices) ? ResponseHandlerHelpers.ReturnBooleanRespose(SucceedMessages.Appointments.CreateAppointment) : ResponseHandlerHelpers.ReturnBooleanRespose(FailMessages.Appointments.CouldNotModifyAppointment, FailCodes.Appoitments.CouldNotModifyAppointment, false);
+                    response = UpdateAppointment(apiAppointment, outlookId, dbApptType, dbAppt, services, addonservices) ? ResponseHandlerHelpers.ReturnBooleanRespose(SucceedMessages.Appointments.CreateAppointment, 0, true) : ResponseHandlerHelpers.ReturnBooleanRespose(FailMessages.Appointments.CouldNotModifyAppointment, FailCodes.Appoitments.CouldNotModifyAppointment, false);
                 }
 
 

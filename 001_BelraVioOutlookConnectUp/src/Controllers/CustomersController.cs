@@ -5,19 +5,15 @@ using BelraVio.OutlookConnectUp.ApiRepositories;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
-using BelraVio.OutlookConnectUp.Contracts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.EntityPlusHelper;
-using BelraVio.OutlookConnectUp.EntityPlusHelper.Interfaces;
-using BelraVio.OutlookConnectUp.EntityPlusHelper.Repository;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppMessages = BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using BelraVio.OutlookConnectUp.OutlookRespositories;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Common.Enums;
-using BelraVio.OutlookConnectUp.Model;
 using CONTACTS = BelraVio.OutlookConnectUp.DbModel.TrackedCustomer;
 
 namespace BelraVio.OutlookConnectUp.Controllers

@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
-using BelraVio.OutlookConnectUp.Controllers.Interfaces;
-using BelraVio.OutlookConnectUp.DbRepositories.Db.Interfaces;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.Modals;
-using BelraVio.OutlookConnectUp.Providers.Enums;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Views;
-using BelraVio.Support.Exceptions;
 
 namespace BelraVio.OutlookConnectUp.Controllers
 {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbRepositories;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.AppLogs;
@@ -26,6 +24,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
     /// </summary>
     public class NativeAppointmentsController
     {
+        private static OutlookRespositories.OlkAppointmentsRepository Appointments => OutlookRespositories.Outlook.Services.Appointments;
+        private static TrackedNaptsRepository TrackedNapts => DbNapts.Tables.TrackedNapts;
+        private static RecurringTrackedNaptRepository RecurringTrackedNapts => DbNapts.Tables.RecurringTrackedNapts;
+        private static TrackedLocationsRepository TrackedLocations => Db.Tables.TrackedLocations;
         private readonly AppConfigDto _appConfig;
         private string[] CanceledSub;
         private List<MockAppointmentItem> NaptTempResult;

@@ -10,7 +10,7 @@ using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
 using Outlook = BelraVio.OutlookConnectUp.OutlookRespositories.Outlook;
 using Microsoft.Office.Interop.Outlook;
@@ -19,6 +19,9 @@ namespace BelraVio.OutlookConnectUp.Controllers
 {
     public class PrivateAppointmentsController
     {
+        private static DbRepositories.PrivateAppointmentRepositoryDb PrivateAppointments => DbRepositories.Db.Tables.PrivateAppointments;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => DbRepositories.Db.Tables.TrackedAppointments;
+        private static DbRepositories.TrackedAddonServicesRepositoryDb TrackedAddonServices => DbRepositories.Db.Tables.TrackedAddonServices;
         private readonly Contexts.AppContext _context;
         private readonly Contexts.UnSyncContext _unSyncContext;
 

@@ -9,8 +9,7 @@ using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure.AppDialogs;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Model;
+using BelraVio.OutlookConnectUp.OutlookRespositories;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.AppLogs;
@@ -21,6 +20,10 @@ using AppointmentItem = Microsoft.Office.Interop.Outlook.AppointmentItem;
 
 namespace BelraVio.OutlookConnectUp.Controllers {
 	public class ReservesController {
+        private static Outlook Services => Outlook.Services;
+        private static DbRepositories.PrivateAppointmentRepositoryDb PrivateAppointments => Db.Tables.PrivateAppointments;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => Db.Tables.TrackedAppointments;
+        private static DbRepositories.TrackedLocationsRepository TrackedLocations => Db.Tables.TrackedLocations;
 
 		private readonly Contexts.AppContext _context;
         private readonly UnSyncContext _unSyncContext;
@@ -258,7 +261,7 @@ namespace BelraVio.OutlookConnectUp.Controllers {
                     return result.ResponseObject && TrackedAppointments.Remove(olkApptId);
 				} else {
 					var createdAsUnSyncItem = _unSyncContext.UnSyncAppointments.AddItemToRemove(localAppointment,
-						isPrivate ? ActionTypes.DeletePrivateReserve : ActionTypes.DeleteReserve,
+						isPrivate ? ActionTypes.DeletePrivateAppointment : ActionTypes.DeleteReserve,
 						TrackAppointmentTypes.Reserve, result.ResponseMessage, isPrivate);
 					return createdAsUnSyncItem;
 				}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Contexts;
@@ -37,7 +36,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
                     // This runs on every page, but only the session list is cleared here; what was
                     // fetched is gathered in the local list until the end.
                     SessionState.ClearServices();
-                    var response = ServicesAp.GetAllServices(page);
+                    var response = ApiRepositories.Api.Services.ServicesAp.GetAllServices(page);
                     // A null page aborts the whole sync, and the catch block marks services
                     // offline.
                     if (response == null)
@@ -50,7 +49,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 page = 0;
                 do
                 {
-                    var servicesAddon = ServicesAp.GetAddonServices(page);
+                    var servicesAddon = ApiRepositories.Api.Services.ServicesAp.GetAddonServices(page);
                     if (servicesAddon == null)
                         throw new Exception("Error Getting Services");
                     addonServices.AddRange(servicesAddon);

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using BelraVio.OutlookConnectUp.Common.Constants;
 using BelraVio.OutlookConnectUp.Extensions;
 
 namespace BelraVio.OutlookConnectUp.Dtos

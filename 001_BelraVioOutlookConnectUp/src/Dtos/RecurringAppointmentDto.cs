@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using BelraVio.OutlookConnectUp.Common;
-using BelraVio.OutlookConnectUp.Common.Constants;
 using BelraVio.OutlookConnectUp.Extensions;
 
 namespace BelraVio.OutlookConnectUp.Dtos

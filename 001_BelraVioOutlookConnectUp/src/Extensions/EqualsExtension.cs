@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
@@ -92,10 +91,10 @@ namespace BelraVio.OutlookConnectUp.Extensions
         {
 
             var occurrencesInApi =
-                RecurringAppointments.GetOccurrencesCountByRecurringId(Convert.ToInt32((apiDetail.masterAppointment.recurringAppointmentId)), 0);
+                ApiRepositories.Api.Services.RecurringAppointments.GetOccurrencesCountByRecurringId(Convert.ToInt32((apiDetail.masterAppointment.recurringAppointmentId)), 0);
 
             var  occurrencesInDb =
-                TrackedAppointments.GetAll(Convert.ToInt32(apiDetail.masterAppointment.recurringAppointmentId)).ToList()
+                DbRepositories.Db.Tables.TrackedAppointments.GetAll(Convert.ToInt32(apiDetail.masterAppointment.recurringAppointmentId)).ToList()
                     .Count();
             // Local start and end are turned into "yyyy-MM-dd HH:mm:ss" strings, so the API
             // timestamps must use that exact format. Only the first appointment service is

@@ -7,7 +7,7 @@ namespace BelraVio.OutlookConnectUp.Extensions
 {
     /// <summary>
     /// Releases Outlook COM objects by calling Marshal.ReleaseComObject, which returns the
-    /// wrapper's remaining reference count.
+    /// wrapper's remaining reference count. An object that is no COM object counts as released (0).
     /// </summary>
     public static class MarshalExtensions
     {
@@ -137,37 +137,37 @@ namespace BelraVio.OutlookConnectUp.Extensions
 
         private static int Release(RecurrencePattern pattern)
         {
-             var result = Marshal.ReleaseComObject(pattern);
+             var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
              return result;
         }
 
         private static int Release(AppointmentItem pattern)
         {
-            var result = Marshal.ReleaseComObject(pattern);
+            var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
             return result;
         }
 
         private static int Release(UserProperty pattern)
         {
-            var result = Marshal.ReleaseComObject(pattern);
+            var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
             return result;
         }
 
         private static int Release(UserProperties pattern)
         {
-            var result = Marshal.ReleaseComObject(pattern);
+            var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
             return result;
         }
 
         private static int Release(Items pattern)
         {
-            var result = Marshal.ReleaseComObject(pattern);
+            var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
             return result;
         }
 
         private static int Release(Microsoft.Office.Interop.Outlook.Exception pattern)
         {
-            var result = Marshal.ReleaseComObject(pattern);
+            var result = Marshal.IsComObject(pattern) ? Marshal.ReleaseComObject(pattern) : 0;
             return result;
         }
 

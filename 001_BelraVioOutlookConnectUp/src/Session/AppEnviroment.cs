@@ -151,7 +151,7 @@ namespace BelraVio.OutlookConnectUp.Session
         {
             get
             {
-                return "https://service.example/api/v2.0/Rest/";
+                return Environment.GetEnvironmentVariable("BELRAVIO_SERVER") ?? "https://service.example/api/v2.0/Rest/";
             }
         }
 
@@ -159,11 +159,11 @@ namespace BelraVio.OutlookConnectUp.Session
         {
             get
             {
-                return "http://localhost/BelraVioMock/api/recurringappointmentsmock";
+                return Environment.GetEnvironmentVariable("BELRAVIO_SERVER") ?? "http://localhost/BelraVioMock/api/recurringappointmentsmock";
             }
         }
 
-        public static string UpdateServer { get { return "https://updates.example"; } }
+        public static string UpdateServer { get { return Environment.GetEnvironmentVariable("BELRAVIO_SERVER") ?? "https://updates.example"; } }
 
         public static string TestUpdateServer { get { return "https://updates.example"; } }
 
@@ -247,7 +247,7 @@ namespace BelraVio.OutlookConnectUp.Session
         {
             get
             {
-                return "http://www.google.com";
+                return Environment.GetEnvironmentVariable("BELRAVIO_SERVER") ?? "http://www.google.com";
             }
         }
         

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Timers;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Common.Enums;
@@ -10,9 +9,9 @@ using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Migrations;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Views;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 
 namespace BelraVio.OutlookConnectUp.SyncWorker {
     /// <summary>
@@ -456,11 +455,11 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
                 // The token is refreshed only while authenticated. If the refresh fails,
                 // authentication is re-established instead.
                 if (SessionState.AuthenticationState == AuthenticationStatus.Authenticated)
-                    Authentication.KeepTokenAlive();
+                    ApiRepositories.Api.Services.Authentication.KeepTokenAlive();
             }
             catch (Exception ex) {
                 ErrorLog.LogTheError(ex);
-                Authentication.EnsureAuth();
+                ApiRepositories.Api.Services.Authentication.EnsureAuth();
             }
         }
 

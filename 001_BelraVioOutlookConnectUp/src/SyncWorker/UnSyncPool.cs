@@ -5,7 +5,7 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 
 namespace BelraVio.OutlookConnectUp.SyncWorker
 {
@@ -14,6 +14,10 @@ namespace BelraVio.OutlookConnectUp.SyncWorker
     /// </summary>
     public class UnSyncPool
     {
+        private static OutlookRespositories.OlkAppointmentsRepository Appointments => OutlookRespositories.Outlook.Services.Appointments;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => DbRepositories.Db.Tables.TrackedAppointments;
+        private static DbRepositories.UnSyncItemsRepositoryDb UnSyncItems => DbRepositories.Db.Tables.UnSyncItems;
+        private static DbRepositories.UnSyncActionsRepository UnSyncActions => DbRepositories.Db.Tables.UnSyncActions;
         #region Properties and Private variables
 
         private IEnumerable<UnSyncAppts>? _unSyncedAppts;

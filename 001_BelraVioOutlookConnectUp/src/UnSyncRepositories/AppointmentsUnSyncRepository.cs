@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Common.Enums;
@@ -8,13 +8,17 @@ using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppMessages = BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace BelraVio.OutlookConnectUp.UnSyncRepositories
 {
     public class AppointmentsUnSyncRepository
     {
+        private static ApiRepositories.AppointmentsRepository Appointments => ApiRepositories.Api.Services.Appointments;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => DbRepositories.Db.Tables.TrackedAppointments;
+        private static DbRepositories.UnSyncItemsRepositoryDb UnSyncItems => DbRepositories.Db.Tables.UnSyncItems;
         private readonly AppContext _context;
         private readonly UnSyncContext _unSyncContext;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Extensions;
@@ -8,6 +7,8 @@ namespace BelraVio.OutlookConnectUp.UnSyncRepositories
 {
     public class CustomersUnSyncRepository
     {
+        private static ApiRepositories.CustomersRepository Customers => ApiRepositories.Api.Services.Customers;
+        private static DbRepositories.TrackedCustomersRepository TrackedCustomers => DbRepositories.Db.Tables.TrackedCustomers;
         private readonly UnSyncContext _unSyncContext;
 
         public CustomersUnSyncRepository()

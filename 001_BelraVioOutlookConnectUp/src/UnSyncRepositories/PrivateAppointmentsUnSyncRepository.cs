@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Common.Enums;
@@ -8,13 +8,19 @@ using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppMessages = BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 
 namespace BelraVio.OutlookConnectUp.UnSyncRepositories
 {
     // ReSharper disable once InconsistentNaming
     public class PrivateAppointmentsUnSyncRepository
     {
+        private static ApiRepositories.AppointmentsRepository Appointments => ApiRepositories.Api.Services.Appointments;
+        private static ApiRepositories.ReservesRepository Reserves => ApiRepositories.Api.Services.Reserves;
+        private static DbRepositories.PrivateAppointmentRepositoryDb PrivateAppointments => DbRepositories.Db.Tables.PrivateAppointments;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => DbRepositories.Db.Tables.TrackedAppointments;
+        private static DbRepositories.UnSyncItemsRepositoryDb UnSyncItems => DbRepositories.Db.Tables.UnSyncItems;
         private readonly AppContext _context;
 
         public PrivateAppointmentsUnSyncRepository()

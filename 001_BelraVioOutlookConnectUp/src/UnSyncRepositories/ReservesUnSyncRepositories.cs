@@ -1,19 +1,24 @@
 using System;
 using System.Linq;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Contexts;
+using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppMessages = BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace BelraVio.OutlookConnectUp.UnSyncRepositories
 {
     public class ReservesUnSyncRepositories
     {
+        private static ApiRepositories.ReservesRepository Reserves => ApiRepositories.Api.Services.Reserves;
+        private static DbRepositories.TrackedAppointmentRepositoryDb TrackedAppointments => DbRepositories.Db.Tables.TrackedAppointments;
+        private static DbRepositories.UnSyncItemsRepositoryDb UnSyncItems => DbRepositories.Db.Tables.UnSyncItems;
         private readonly AppContext _context;
         private readonly UnSyncContext _unSyncContext;
 

@@ -1,4 +1,3 @@
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
 using BelraVio.OutlookConnectUp.Dtos;
 
 namespace BelraVio.OutlookConnectUp.Updates

@@ -7,24 +7,23 @@ using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.AppModel;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.ApiRepositories.Api.Services;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
 using BelraVio.OutlookConnectUp.DbModel;
 using Microsoft.Office.Interop.Outlook;
-using BelraVio.OutlookConnectUp.Infraestructure;
+using AppMessages = BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
+using AppCodes = BelraVio.OutlookConnectUp.Infraestructure.AppCodes;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using Exception = System.Exception;
-using ApiRecurringReserves = BelraVio.OutlookConnectUp.ApiRepositories.Api.Services.RecurringReserves;
-using OlkRecurringReserves = BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services.RecurringReserves;
-using OlkAppointments = BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services.Appointments;
-using RaptMasterTable = BelraVio.OutlookConnectUp.DbRepositories.Db.Tables.RaptMaster;
-using RaptDetailTable = BelraVio.OutlookConnectUp.DbRepositories.Db.Tables.RaptDetail;
-using UnSyncActions = BelraVio.OutlookConnectUp.DbRepositories.Db.Tables.UnSyncActions;
 
 namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
 {
     public class RecurringReservesController
     {
+        private static ApiRepositories.RecurringReservesRepository ApiRecurringReserves => ApiRepositories.Api.Services.RecurringReserves;
+        private static OutlookRespositories.OlkRecurringReservesRepository OlkRecurringReserves => OutlookRespositories.Outlook.Services.RecurringReserves;
+        private static OutlookRespositories.OlkAppointmentsRepository OlkAppointments => OutlookRespositories.Outlook.Services.Appointments;
+        private static DbRepositories.RaptMasterRepository RaptMasterTable => DbRepositories.Db.Tables.RaptMaster;
+        private static DbRepositories.RaptDetailRepository RaptDetailTable => DbRepositories.Db.Tables.RaptDetail;
+        private static DbRepositories.UnSyncActionsRepository UnSyncActions => DbRepositories.Db.Tables.UnSyncActions;
         public ResponseHandlerDto<RecurringAppointmentDto> Add(RecurringAppointmentDto rsrv, bool isEndless = false)
         {
             try
@@ -410,7 +409,7 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
                 var dateRange = SessionState.RecurringDateRange;
                 var localRrsrvMastersCollection = RaptMasterTable.GetAllRReserveMasters(dateRange);
                 var localRrsrvMasters = localRrsrvMastersCollection.ToList();
-                var rrsrvMasters = rrsrvMasterResponses.Item1.ToHashSet();
+                var rrsrvMasters = EnumerableExtensions.ToHashSet(rrsrvMasterResponses.Item1);
                 
                 // The diff path runs only when both sides have series. If either side is empty,
                 // every local series in the range is deleted from Outlook and the database, and
@@ -880,7 +879,7 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
         {
             var localMasterIds = localRrsrvMasterList.Select(x => x.RecurringId).ToArray();
             var noPresentRrsrvs = rrsrvsMasterList.Where(x => !localMasterIds.Contains(x.Id));
-            return noPresentRrsrvs.ToHashSet();
+            return EnumerableExtensions.ToHashSet(noPresentRrsrvs);
         }
 
         private List<RecurringAppointmentDto> GetPresentRrsrvs(HashSet<RecurringAppointmentDto> rrsrvMasterList, List<RaptMaster> localRrsrvMasterList)

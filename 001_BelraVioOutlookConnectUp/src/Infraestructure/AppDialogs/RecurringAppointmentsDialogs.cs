@@ -1,4 +1,3 @@
-using BelraVio.OutlookConnectUp.Infraestructure.Containers;
 
 namespace BelraVio.OutlookConnectUp.Infraestructure.AppDialogs
 {
