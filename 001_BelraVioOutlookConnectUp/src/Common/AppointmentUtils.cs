@@ -91,7 +91,7 @@ namespace BelraVio.OutlookConnectUp.Common
             {
                 // Connectivity is tested by resolving a DNS name. Any failure, including a slow
                 // timeout, counts as offline.
-                Dns.GetHostEntry("www.google.com");
+                Dns.GetHostEntry(new Uri(Session.AppEnviroment.HostToCheckInternetConnection).Host);
                 return true;
             }
             catch

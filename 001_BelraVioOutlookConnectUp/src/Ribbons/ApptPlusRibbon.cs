@@ -92,7 +92,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                 // updates, allowed-to-run, sync state, authentication. Only account types 1 and 2
                 // go on. An AccessNotAllowed response reopens the settings window in its
                 // restricted mode, and anything else opens the plain settings window.
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -258,7 +258,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -325,10 +325,10 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             {
                 DateTime selectedDate = GetSelectedCalendarDate();
 
-                if (CheckWindowOpen("CreateReserve"))
+                if (CheckWindowOpen("ModifyReserve"))
                     return;
 
-                var objAppForm = new Views.CreateReserve(selectedDate);
+                var objAppForm = new Views.ModifyReserve(selectedDate);
                 if (!objAppForm.IsDisposed)
                 {
                     objAppForm.Show();
@@ -351,7 +351,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -443,7 +443,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -563,7 +563,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -644,7 +644,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                ApiRepositories.Api.Services.Authentication.GetAthenticationToken();
+                ApiRepositories.Api.Services.Authentication.GetAthenticationToken(false);
 
                 int intAccountType = CheckStaffMemberAccountType();
 
@@ -821,14 +821,14 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             // The list is materialised so that the Any() check and the First() call below do not
             // query the store twice. The unsynced fallback further down is not materialised and
             // stays a deferred query.
-            IEnumerable<TrackedAppointment> objCurrentTrackedAppt = TrackedAppointments.GetAppts(obj.EntryID).ToList<TrackedAppointment>();
+            IEnumerable<TrackedAppointment> objCurrentTrackedAppt = DbRepositories.Db.Tables.TrackedAppointments.GetAppts(obj.EntryID).ToList<TrackedAppointment>();
 
             if (!objCurrentTrackedAppt.Any())
             {
                 // The local tracked table is checked first. Only if it has no rows for this entry
                 // id are the unsynced records checked, and in that case the source is switched so
                 // the view saves back to the right store.
-                objCurrentTrackedAppt = UnSyncItems.GetItem(obj.EntryID).Select(x => x.ToTrackedAppointment());
+                objCurrentTrackedAppt = DbRepositories.Db.Tables.UnSyncItems.GetItem(obj.EntryID).Select(x => x.ToTrackedAppointment());
 
                 if (objCurrentTrackedAppt.Any())
                     objTrackedApptSource = Common.Enums.LocalApptSource.UnSyncItems;
@@ -947,7 +947,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             // item is recurring. Otherwise it opens as a regular item.
             if (obCancelAppointment.ItemType == Common.Enums.OpenApponintmentTypes.Occurrence)
             {
-                var objRecPattern = RaptDetail.GetItem(obCancelAppointment);
+                var objRecPattern = DbRepositories.Db.Tables.RaptDetail.GetItem(obCancelAppointment);
 
                 if (CheckWindowOpen("ModifyAppointment"))
                     return;
@@ -967,7 +967,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             }
             else if (obCancelAppointment.ItemType == Common.Enums.OpenApponintmentTypes.Regular)
             {
-                var objTrackedAppt = TrackedAppointments.GetItem(obCancelAppointment.EntryId);
+                var objTrackedAppt = DbRepositories.Db.Tables.TrackedAppointments.GetItem(obCancelAppointment.EntryId);
 
                 if (CheckWindowOpen("ModifyAppointment"))
                     return;
@@ -981,7 +981,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                 else
                 {
                     var objTrackedApptSource = Common.Enums.LocalApptSource.TrackedAppointments;
-                    var objCurrentTrackedAppt = TrackedAppointments.GetAppts(obCancelAppointment.EntryId).ToList();
+                    var objCurrentTrackedAppt = DbRepositories.Db.Tables.TrackedAppointments.GetAppts(obCancelAppointment.EntryId).ToList();
                     // First() throws when the entry id has no tracked rows. A regular,
                     // non-recurring item therefore has to be tracked for this branch to work.
                     var objApptId = objCurrentTrackedAppt.Select(a => a.ApiId).First();
@@ -1032,11 +1032,11 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                 // A recurring item has already returned false, so this lookup covers only single
                 // items. The label set here is read back later by GetMenuCalendarText when the
                 // menu is drawn.
-                var objCurrentTrackedAppt = TrackedAppointments.GetItem(obj.EntryID);
+                var objCurrentTrackedAppt = DbRepositories.Db.Tables.TrackedAppointments.GetItem(obj.EntryID);
 
                 if (objCurrentTrackedAppt == null)
                 {
-                    var objCurrentUnSyncedItem = UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
+                    var objCurrentUnSyncedItem = DbRepositories.Db.Tables.UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
 
                     // The COM item is released before the label is chosen. That is why the label
                     // decision uses only the local records and does not touch obj again.
@@ -1082,7 +1082,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
             Microsoft.Office.Interop.Outlook.AppointmentItem obj = objSelectedContext[1];
 
-            var objCurrentTrackedAppt = TrackedAppointments.GetItem(obj.EntryID);
+            var objCurrentTrackedAppt = DbRepositories.Db.Tables.TrackedAppointments.GetItem(obj.EntryID);
 
             if (objCurrentTrackedAppt != null)
             {
@@ -1097,7 +1097,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             // non-reserve appointment or an unsynced item shows the cancel menu.
             if (objCurrentTrackedAppt == null)
             {
-                var objCurrentUnSyncedItem = UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
+                var objCurrentUnSyncedItem = DbRepositories.Db.Tables.UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
 
                 if (objCurrentUnSyncedItem != null)
                 {
@@ -1201,7 +1201,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
                 // The series master is looked up by the entry id of the copied item, after the COM
                 // item has been released. A missing master makes the ObjectType check throw.
-                var objCurrentRaptMaster = RaptMaster.GetItem(objItem.EntryId);
+                var objCurrentRaptMaster = DbRepositories.Db.Tables.RaptMaster.GetItem(objItem.EntryId);
 
                 if (objCurrentRaptMaster.ObjectType == Common.Enums.RecurringObjectTypes.Appointment)
                 {
@@ -1276,7 +1276,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
                 // Although this menu is about recurrence, the occurrence is looked up in the
                 // tracked table and not in the series master table.
-                var objCurrentRecurringItem = TrackedAppointments.GetItem(objItem.EntryId);
+                var objCurrentRecurringItem = DbRepositories.Db.Tables.TrackedAppointments.GetItem(objItem.EntryId);
 
                 // The tracked type and the recurring object type are different enums, so they are
                 // compared by member name. Any name that does not match Appointment opens the
@@ -1324,11 +1324,11 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             if (!obj.IsRecurring)
                 return false;
 
-            var objCurrentRaptMaster = RaptMaster.GetItem(obj.EntryID);
+            var objCurrentRaptMaster = DbRepositories.Db.Tables.RaptMaster.GetItem(obj.EntryID);
 
             if (objCurrentRaptMaster == null)
             {
-                var objCurrentUnSyncedItem = UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
+                var objCurrentUnSyncedItem = DbRepositories.Db.Tables.UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
 
                 Extensions.MarshalExtensions.ShutDownAllInstances(obj);
 
@@ -1370,11 +1370,11 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                 if (!obj.IsRecurring)
                     return false;
 
-                var objCurrentRaptMaster = RaptMaster.GetItem(obj.EntryID);
+                var objCurrentRaptMaster = DbRepositories.Db.Tables.RaptMaster.GetItem(obj.EntryID);
 
                 if (objCurrentRaptMaster == null)
                 {
-                    var objCurrentUnSyncedItem = UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
+                    var objCurrentUnSyncedItem = DbRepositories.Db.Tables.UnSyncItems.GetItem(obj.EntryID).FirstOrDefault();
 
                     Extensions.MarshalExtensions.ShutDownAllInstances(obj);
 
@@ -1417,8 +1417,12 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
         public bool ShowUpdateCustomer(IRibbonControl control)
         {
-            // Nothing in this class ever assigns _isTracked. A null value throws from Any().
-            return _isTracked.Any();
+            // The selected contact is looked up among the tracked customers, so the menu shows
+            // only for a tracked contact.
+            _isTracked = control.Context is Microsoft.Office.Interop.Outlook.Selection selection && selection[1] is Microsoft.Office.Interop.Outlook.ContactItem contact
+                ? DbRepositories.Db.Tables.TrackedCustomers.GetCustomer(contact.EntryID)
+                : null;
+            return _isTracked != null && _isTracked.Any();
         }
 
         public void OnUpdateCustomer(IRibbonControl control)
@@ -1466,14 +1470,14 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                     // is used from a contacts selection.
                     Microsoft.Office.Interop.Outlook.ContactItem obj = objSelectedContext[1];
 
-                    var objTrackedCustomers = TrackedCustomers.GetCustomer(obj.EntryID);
+                    var objTrackedCustomers = DbRepositories.Db.Tables.TrackedCustomers.GetCustomer(obj.EntryID);
 
                     if (objTrackedCustomers.Any())
                     {
-                        if (CheckWindowOpen("ModifyCustomer"))
+                        if (CheckWindowOpen("CustomerDetails"))
                             return;
 
-                        new Views.ModifyCustomer(objTrackedCustomers.First()).Show();
+                        new Views.CustomerDetails(false, objTrackedCustomers.First()).Show();
                     }
                 }
                 else

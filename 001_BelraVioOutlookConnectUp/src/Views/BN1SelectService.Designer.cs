@@ -198,7 +198,7 @@ namespace BelraVio.OutlookConnectUp.Views
             // 
             // notifyIconNewAppointment
             // 
-            this.notifyIconNewAppointment.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIconNewAppointment.Icon")));
+            this.notifyIconNewAppointment.Icon = global::BelraVio.OutlookConnectUp.Properties.Resources.BelraVioIcon;
             this.notifyIconNewAppointment.Text = "BelraVio New Appointment";
             this.notifyIconNewAppointment.Visible = true;
             this.notifyIconNewAppointment.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIconNewAppointment_MouseClick);

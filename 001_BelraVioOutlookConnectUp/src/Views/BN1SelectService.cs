@@ -6,20 +6,18 @@ using System.Linq;
 using System.Windows.Forms;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.CustomControls;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure;
-using BelraVio.OutlookConnectUp.Constants;
-using BelraVio.OutlookConnectUp.Helpers;
 using RestSharp;
 using Newtonsoft.Json;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.ApiRepositories;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
-using BelraVio.OutlookConnectUp.ApiRepositories.Endpoints;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Infraestructure.AppDialogs;
 using MetroFramework;
@@ -33,8 +31,8 @@ namespace BelraVio.OutlookConnectUp.Views
 
         AppContext _context;
         BN2SelectTime bnTimes;
-        private ApiResponse.ResponseHandlerDto<AppointmentRecurrentDto> _response;
-        private ApiResponse.ResponseHandlerDto<AppointmentRecurrentDto> _responsePrivate;
+        private ResponseHandlerDto<AppointmentRecurrentDto> _response;
+        private ResponseHandlerDto<AppointmentRecurrentDto> _responsePrivate;
         private AppConfigDto _appConfig;
         private ResponseHandlerDto<Dtos.Repo.RootObject> _raptResponse;
 
@@ -166,7 +164,7 @@ namespace BelraVio.OutlookConnectUp.Views
             catch (Exception ex)
             {
                 ErrorLog.LogTheError(ex);
-                if (MetroMessageBox.Show(this, AppMessages.FailMessages.Appointments.CouldNotLoadAppointmentsView, AppEnviroment.ProductName, MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Retry)
+                if (MetroMessageBox.Show(this, Infraestructure.AppMessages.FailMessages.Appointments.CouldNotLoadAppointmentsView, AppEnviroment.ProductName, MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Retry)
                 {
                     InitCreateAppointmentForm();
                 }
@@ -512,7 +510,7 @@ namespace BelraVio.OutlookConnectUp.Views
             else
             {
                 updatingForm = true;
-                MetroMessageBox.Show(this, AppMessages.FailMessages.Appointments.NotInPast, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MetroMessageBox.Show(this, Infraestructure.AppMessages.FailMessages.Appointments.NotInPast, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // A past date is replaced by now. The flag stops this assignment from re-entering
                 // the handler.
                 dtStartDate.Value = DateTime.Now;
@@ -906,7 +904,7 @@ namespace BelraVio.OutlookConnectUp.Views
             // Success means the service returned a response object. On failure the text comes from
             // the response status id.
             bool succeed = _responsePrivate.ResponseObject != null;
-            string message = succeed ? AppMessages.SucceedMessages.PrivateAppointments.CreatePrivateAppointment : _responsePrivate.ResponseStatusId.GetErrorMessage();
+            string message = succeed ? Infraestructure.AppMessages.SucceedMessages.PrivateAppointments.CreatePrivateAppointment : _responsePrivate.ResponseStatusId.GetErrorMessage();
             ShowResponseMessage(message, succeed);
         }
 
@@ -971,7 +969,7 @@ namespace BelraVio.OutlookConnectUp.Views
         {
             SessionState.AllowOutlookEventsPropagation();
             bool succeed = _response.ResponseObject != null;
-            string message = succeed ? AppMessages.SucceedMessages.Appointments.CreateAppointment : _response.ResponseStatusId.GetErrorMessage();
+            string message = succeed ? Infraestructure.AppMessages.SucceedMessages.Appointments.CreateAppointment : _response.ResponseStatusId.GetErrorMessage();
             // When a non-zero status has no mapped message, the raw response message from the
             // service is shown instead.
             if (_response.ResponseStatusId != 0)
@@ -1082,8 +1080,8 @@ namespace BelraVio.OutlookConnectUp.Views
             // A recurring save counts as successful whenever any response object came back. Its
             // content is not inspected.
             bool success = _raptResponse != null;
-            string message = success ? AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointment : AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointmentFail;
-            if (message != AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointment)
+            string message = success ? Infraestructure.AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointment : Infraestructure.AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointmentFail;
+            if (message != Infraestructure.AppMessages.SucceedMessages.RecurringAppointments.CreateRecurringAppointment)
             {
                 // This turns off cross-thread checks for every control in the process, not just
                 // this button.

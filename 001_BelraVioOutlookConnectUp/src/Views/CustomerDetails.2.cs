@@ -777,7 +777,7 @@ namespace BelraVio.OutlookConnectUp.Views
 			// 
 			errCustomer.BlinkStyle = ErrorBlinkStyle.NeverBlink;
 			errCustomer.ContainerControl = this;
-			errCustomer.Icon = ((System.Drawing.Icon)(resources.GetObject("errCustomer.Icon")));
+			errCustomer.Icon = System.Drawing.SystemIcons.Error;
 			// 
 			// lbmiddleName
 			// 
@@ -2408,7 +2408,7 @@ namespace BelraVio.OutlookConnectUp.Views
 			// 
 			// notifyIconNewCustomer
 			// 
-			notifyIconNewCustomer.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIconNewCustomer.Icon")));
+			notifyIconNewCustomer.Icon = global::BelraVio.OutlookConnectUp.Properties.Resources.BelraVioIcon;
 			notifyIconNewCustomer.Text = "BelraVio New Customer";
 			notifyIconNewCustomer.Visible = true;
 			notifyIconNewCustomer.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIconNewCustomer_MouseClick);

@@ -3,10 +3,7 @@ using System.Windows.Forms;
 using MetroFramework.Forms;
 using BelraVio.OutlookConnectUp.Session;
 using MetroFramework;
-using BelraVio.OutlookConnectUp.Support;
 using System.Timers;
-using BelraVio.OutlookConnectUp.Model;
-using BelraVio.OutlookConnectUp.Tools;
 
 namespace BelraVio.OutlookConnectUp.Views
 {

@@ -7,22 +7,14 @@ using System.Windows.Forms;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.RibbonForms;
 using BelraVio.OutlookConnectUp.Session;
-using static BelraVio.OutlookConnectUp.Common.Enums;
+using BelraVio.OutlookConnectUp.Common.Enums;
 using DateTime = System.DateTime;
-using BelraVio.OutlookConnectUp.Modules.Models;
-using BelraVio.OutlookConnectUp.Infraestructure.LogFilesManager;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.SuccessMessages;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.FailMessages;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.SuccessMessages.Outlook;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.FailMessages.Outlook;
 using BelraVio.OutlookConnectUp.Controllers;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.SuccessMessages.Customer;
-using BelraVio.OutlookConnectUp.Infraestructure.AppMessages.FailMessages.Customer;
 
 namespace BelraVio.OutlookConnectUp.Views
 {
@@ -268,12 +260,12 @@ namespace BelraVio.OutlookConnectUp.Views
             InitializeComponent();
 
             // In offline mode the offline button and its tooltip are shown.
-            if (SessionState.AppointmentsState == Enums.SyncResourcesStates.Offline)
+            if (SessionState.AppointmentsState == SyncResourcesStates.Offline)
             {
                 btnOfflineMode.Visible = true;
 
                 ToolTip toolTip = new ToolTip();
-                toolTip.SetToolTip(btnOfflineMode, OutlookMessages.OfflineModeMessage);
+                toolTip.SetToolTip(btnOfflineMode, FailMessages.Outlook.OfflineModeMessage);
             }
 
 

@@ -7,31 +7,17 @@ using System.Windows.Forms;
 using System.Drawing;
 using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Factories.DtoFactories;
-using BelraVio.OutlookConnectUp.Helpers;
 using BelraVio.OutlookConnectUp.Properties;
 using Newtonsoft.Json;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.Contexts.Models;
-using BelraVio.OutlookConnectUp.Factories.DbFactories;
 using BelraVio.OutlookConnectUp.Infraestructure.AppDialogs;
-using BelraVio.OutlookConnectUp.Session.Entities;
 using BelraVio.OutlookConnectUp.Common.Enums;
-using BelraVio.OutlookConnectUp.DbRepositories.Outlook.Generic;
-using BelraVio.OutlookConnectUp.DbHelpers;
-using BelraVio.OutlookConnectUp.DbHelpers.Generic;
-using BelraVio.OutlookConnectUp.DbRepositories.Db;
-using BelraVio.OutlookConnectUp.Featureset;
-using BelraVio.OutlookConnectUp.Cache;
-using BelraVio.OutlookConnectUp.Cache.Exceptions;
-using BelraVio.OutlookConnectUp.Contexts.Models.Sync;
-using BelraVio.OutlookConnectUp.AnalyticsSetup;
-using BelraVio.OutlookConnectUp.Router;
 using Microsoft.Office.Interop.Outlook;
 using Exception = System.Exception;
 using Newtonsoft.Json.Linq;
@@ -410,7 +396,7 @@ namespace BelraVio.OutlookConnectUp.Views
             {
                 // The field set is reloaded on every call and replaces _appointmentFields, which
                 // OrderControls also reads, so validation runs against the current configuration.
-                _appointmentFields = TrackedAppointmentFieldSet.GetAll();
+                _appointmentFields = DbRepositories.Db.Tables.TrackedAppointmentFieldSet.GetAll();
                 var gatherControl = pnappointmentfields.Controls.Cast<Control>().ToList();
 
                 foreach (var appointmentField in _appointmentFields)
@@ -880,14 +866,14 @@ namespace BelraVio.OutlookConnectUp.Views
 
             // An item without recurring detail is saved as a normal appointment, and the recurring
             // path below is skipped.
-            _localRaptDetail = RaptDetail.GetItem(outlookAppointment);
+            _localRaptDetail = DbRepositories.Db.Tables.RaptDetail.GetItem(outlookAppointment);
             if (_localRaptDetail == null)
             {
                 saveNormalAppointment(saveAppt, _saveAppt, _outlookAppointment);
                 return;
             }
 
-            var results = TrackedAddonServices.GetAddonServices(_localRaptDetail.APId);
+            var results = DbRepositories.Db.Tables.TrackedAddonServices.GetAddonServices(_localRaptDetail.APId);
 
             // The occurrence detail is completed with its tracked add-on services before the
             // background save so they are carried with it.

@@ -6,7 +6,6 @@ using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.Helpers;
 using BelraVio.OutlookConnectUp.Session;
 
 namespace BelraVio.OutlookConnectUp.Views
@@ -137,7 +136,7 @@ namespace BelraVio.OutlookConnectUp.Views
             LoadAppointmentfields();
             OrderControls();
             GetControlList();
-            ValidateForm(replaceLabel: true);
+            ValidateForm(isFirstLoad: true);
                 
             updatingForm = false;
 

@@ -8,16 +8,14 @@ using BelraVio.OutlookConnectUp.Common;
 using BelraVio.OutlookConnectUp.Contexts;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
-using BelraVio.OutlookConnectUp.Dtos.Repo;
+using static BelraVio.OutlookConnectUp.Dtos.Repo;
 using MetroFramework;
 using MetroFramework.Forms;
 using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Extensions;
-using BelraVio.OutlookConnectUp.OutlookRespositories.Outlook.Services;
 using BelraVio.OutlookConnectUp.Session;
 using BelraVio.OutlookConnectUp.Infraestructure;
-using BelraVio.OutlookConnectUp.Repository;
 using BelraVio.OutlookConnectUp.AppLogs;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using MetroFramework.Controls;
@@ -62,7 +60,7 @@ namespace BelraVio.OutlookConnectUp.Views
             IntervelVal = 0;
             rrule = "";
             var clientId = SessionState.AppConfig.ClientId;
-            var recurrencePattern = RecurringAppointments.GetRecurrencePattrun(clientId);
+            var recurrencePattern = OutlookRespositories.Outlook.Services.RecurringAppointments.GetRecurrencePattrun(clientId);
             // Convert.ToInt32 throws FormatException for empty or non-numeric interval text, and
             // nothing here catches it.
             IntervelVal = Convert.ToInt32(txtIntervel.Text);
@@ -286,7 +284,7 @@ namespace BelraVio.OutlookConnectUp.Views
             // A null ResponseObject counts as failure. In that case the service's ResponseMessage
             // is shown instead of the success text.
             var succeed = _raptResponse.ResponseObject != null;
-            var message = succeed ? AppMessages.SucceedMessages.RecurringAppointments.ModifyRecurringAppointmentSeries : _raptResponse.ResponseMessage;
+            var message = succeed ? Infraestructure.AppMessages.SucceedMessages.RecurringAppointments.ModifyRecurringAppointmentSeries : _raptResponse.ResponseMessage;
             SetMessageLabel("", false);
             ActivateSpiner(false);
             ShowResponseMessage(message, succeed);
@@ -376,7 +374,7 @@ namespace BelraVio.OutlookConnectUp.Views
         {
             SessionState.AllowOutlookEventsPropagation();
             var succeed = _raptOccurrenceResponse.ResponseObject != null;
-            var message = succeed ? AppMessages.SucceedMessages.RecurringAppointments.ModifyRecurringAppointmentOccurrence : _raptOccurrenceResponse.ResponseMessage;
+            var message = succeed ? Infraestructure.AppMessages.SucceedMessages.RecurringAppointments.ModifyRecurringAppointmentOccurrence : _raptOccurrenceResponse.ResponseMessage;
             SetMessageLabel("", false);
             ActivateSpiner(false);
             ShowResponseMessage(message, succeed);

@@ -17,10 +17,6 @@ namespace BelraVio.OutlookConnectUp.Views
 {
     public partial class ModifyAppointment : MetroFramework.Forms.MetroForm
     {
-        #region properties
-        public string rdtext;
-        #endregion
-
         #region events
         private void btnFindAvailableTimes_Click(object sender, EventArgs e)
         {

@@ -12,16 +12,13 @@ using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Session;
-using BelraVio.OutlookConnectUp.Views.ViewInterfaces;
 using ApiAppointment = BelraVio.OutlookConnectUp.Dtos.AppointmentSingleDto;
 using RaptModel = BelraVio.OutlookConnectUp.Dtos.AppointmentRecurrentDto;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse;
 using BelraVio.OutlookConnectUp.Common.Enums;
-using Defaults = BelraVio.OutlookConnectUp.Common.Enums.Defaults;
 using BelraVio.OutlookConnectUp.Infraestructure;
-using BelraVio.OutlookConnectUp.Dtos.Repo;
-using BelraVio.OutlookConnectUp.Managers;
+using static BelraVio.OutlookConnectUp.Dtos.Repo;
 
 namespace BelraVio.OutlookConnectUp.Views
 {
@@ -208,7 +205,7 @@ namespace BelraVio.OutlookConnectUp.Views
                 if (SessionState.AppointmentsState == SyncResourcesStates.Offline)
                 {
                     ToolTip t = new ToolTip();
-                    t.SetToolTip(btnOfflineMode, AppMessages.FailMessages.Outlook.OfflineModeMessage);
+                    t.SetToolTip(btnOfflineMode, Infraestructure.AppMessages.FailMessages.Outlook.OfflineModeMessage);
                     btnOfflineMode.Visible = true;
                 }
                 else
@@ -330,7 +327,7 @@ namespace BelraVio.OutlookConnectUp.Views
         {
             try
             {
-                _appointmentFields = TrackedAppointmentFieldSet.GetAll();
+                _appointmentFields = DbRepositories.Db.Tables.TrackedAppointmentFieldSet.GetAll();
               
                 List<Control> panels = pnappointmentfields.Controls.Cast<Control>().ToList();
                 foreach (CustomerFieldsDto AppointmentField in _appointmentFields)

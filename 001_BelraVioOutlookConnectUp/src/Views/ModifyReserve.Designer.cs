@@ -582,7 +582,7 @@ namespace BelraVio.OutlookConnectUp.Views
             // 
             // notifyIconModifyRes
             // 
-            this.notifyIconModifyRes.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIconModifyRes.Icon")));
+            this.notifyIconModifyRes.Icon = global::BelraVio.OutlookConnectUp.Properties.Resources.BelraVioIcon;
             this.notifyIconModifyRes.Text = "BelraVio Modify Reserve";
             this.notifyIconModifyRes.Visible = true;
             this.notifyIconModifyRes.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIconModifyRes_MouseClick);

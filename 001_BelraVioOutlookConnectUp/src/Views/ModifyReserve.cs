@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using MetroFramework;
 using MetroFramework.Forms;
 using BelraVio.OutlookConnectUp.Contexts;
+using AppContext = BelraVio.OutlookConnectUp.Contexts.AppContext;
 using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Common.Enums;
@@ -1039,8 +1040,8 @@ namespace BelraVio.OutlookConnectUp.Views
             }
             else
             {
-                if (SessionState.AppStatus == AppStatus.Off
-                    || SessionState.AuthenticationState == AuthState.Error
+                if (SessionState.AppStatus == AppStatus.Offline
+                    || SessionState.AuthenticationState == AuthenticationStatus.NotAuthenticated
                     || SessionState.AppointmentsState == SyncResourcesStates.Offline)
                 {
                     var info = FailMessages.Outlook.OfflineModeMessage;
@@ -1354,6 +1355,12 @@ namespace BelraVio.OutlookConnectUp.Views
         /// </summary>
         private void ProceedToSaveReserve()
         {
+            if (_isCreate)
+            {
+                CreateReserve();
+                return;
+            }
+
             if (_osAppt == null)
             {
                 if (_openType == OpenApponintmentTypes.Series)
