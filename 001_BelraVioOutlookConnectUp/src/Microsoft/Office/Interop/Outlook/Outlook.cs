@@ -8,12 +8,12 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Interop.Outlook
 {
     /// <summary>
-    /// Local copies of Outlook interop types. Each GUID or TypeIdentifier name must match Outlook's
-    /// own, or the runtime will not treat the copy as equivalent.
+    /// Local copies of Outlook interop types. Each GUID must match Outlook's own. They carry no
+    /// TypeIdentifier: Mono has no type equivalence, and with it the compiler hides the types from
+    /// every other assembly, so the stand-in Outlook could not implement them.
     /// </summary>
     [ComImport]
     [Guid("00063044-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface RecurrencePattern
     {
         /// <summary>
@@ -158,16 +158,14 @@ namespace Microsoft.Office.Interop.Outlook
     /// </summary>
     [ComImport]
     [Guid("00063087-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface Selection : IEnumerable
     {
         [DispId(80)] int Count { [MethodImpl(MethodImplOptions.InternalCall), DispId(80)] get; }
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
     }
 
     [ComImport]
     [Guid("0006303D-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface UserProperties : IEnumerable
     {
         /// <summary>
@@ -191,7 +189,6 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport]
     [Guid("00063042-0000-0000-C000-000000000046")]
     [DefaultMember("Value")]
-    [TypeIdentifier]
     public interface UserProperty
     {
         [DispId(0)]
@@ -208,7 +205,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     [ComImport]
     [Guid("00063006-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface MAPIFolder
     {
         Items Items { [DispId(12544), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
@@ -237,7 +233,6 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport]
     [Guid("00063095-0000-0000-C000-000000000046")]
     [DefaultMember("Name")]
-    [TypeIdentifier]
     public interface View
     {
         string Name
@@ -255,7 +250,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     [ComImport]
     [Guid("000630A8-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface ItemProperties : IEnumerable
     {
         [DispId(0)]
@@ -274,7 +268,6 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport]
     [DefaultMember("Value")]
     [Guid("000630A7-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface ItemProperty
     {
         object Value
@@ -288,10 +281,645 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    [ComImport]
+    [Guid("00063001-0000-0000-C000-000000000046")]
+    public interface _Application
+    {
+        NameSpace Session { [DispId(61451), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        /// <summary>
+        /// Returns null when Outlook has no explorer window open.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(273)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Explorer ActiveExplorer();
+
+        /// <summary>
+        /// The new item is not in any folder until it is saved; it then goes to the default folder
+        /// of its type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(266)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object CreateItem([In] OlItemType ItemType);
+    }
+
+    /// <summary>
+    /// The coclass interface: "new Application()" creates ApplicationClass, which only an
+    /// installed Outlook can provide.
+    /// </summary>
+    [ComImport]
+    [Guid("00063001-0000-0000-C000-000000000046")]
+    [CoClass(typeof(ApplicationClass))]
+    public interface Application : _Application
+    {
+    }
+
+    [ComImport]
+    [Guid("0006F03A-0000-0000-C000-000000000046")]
+    [ClassInterface(ClassInterfaceType.None)]
+    public class ApplicationClass
+    {
+    }
+
+    [ComImport]
+    [Guid("00063002-0000-0000-C000-000000000046")]
+    public interface _NameSpace
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(8459)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        MAPIFolder GetDefaultFolder([In] OlDefaultFolders FolderType);
+
+        /// <summary>
+        /// EntryIDStore is optional; Outlook raises a COM error when no item has the given id.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(8457)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object GetItemFromID([In, MarshalAs(UnmanagedType.BStr)] string EntryIDItem, [In, Optional, MarshalAs(UnmanagedType.Struct)] object EntryIDStore);
+    }
+
+    [ComImport]
+    [Guid("00063002-0000-0000-C000-000000000046")]
+    public interface NameSpace : _NameSpace
+    {
+    }
+
+    [ComImport]
+    [Guid("00063003-0000-0000-C000-000000000046")]
+    public interface _Explorer
+    {
+        NameSpace Session { [DispId(61451), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        object CurrentView { [DispId(8704), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(8467)]
+        void Activate();
+    }
+
+    [ComImport]
+    [Guid("0006304F-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface ExplorerEvents_10
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61442)]
+        void FolderSwitch();
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61447)]
+        void SelectionChange();
+    }
+
+    [ComEventInterface(typeof(ExplorerEvents_10), typeof(ExplorerEvents_10))]
+    public interface ExplorerEvents_10_Event
+    {
+        /// <summary>
+        /// Raised after the explorer shows another folder.
+        /// </summary>
+        event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
+
+        /// <summary>
+        /// Raised when the user selects other items in the explorer.
+        /// </summary>
+        event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
+    }
+
+    [ComImport]
+    [Guid("00063003-0000-0000-C000-000000000046")]
+    public interface Explorer : _Explorer, ExplorerEvents_10_Event
+    {
+    }
+
+    [ComImport]
+    [Guid("00063005-0000-0000-C000-000000000046")]
+    public interface Inspector
+    {
+    }
+
+    [ComImport]
+    [Guid("000630F0-0000-0000-C000-000000000046")]
+    public interface _CalendarView
+    {
+        /// <summary>
+        /// Start of the time slot the user has selected in the calendar.
+        /// </summary>
+        DateTime SelectedStartTime { [DispId(64428), MethodImpl(MethodImplOptions.InternalCall)] get; }
+    }
+
+    [ComImport]
+    [Guid("000630F0-0000-0000-C000-000000000046")]
+    public interface CalendarView : _CalendarView
+    {
+    }
+
+    [ComImport]
+    [Guid("000630F7-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface MAPIFolderEvents_12
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(64706)]
+        void BeforeItemMove([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, MarshalAs(UnmanagedType.Interface)] MAPIFolder MoveTo, [In, Out] ref bool Cancel);
+    }
+
+    [ComEventInterface(typeof(MAPIFolderEvents_12), typeof(MAPIFolderEvents_12))]
+    public interface MAPIFolderEvents_12_Event
+    {
+        event MAPIFolderEvents_12_BeforeItemMoveEventHandler BeforeItemMove;
+    }
+
+    /// <summary>
+    /// The coclass interface of a folder: a MAPIFolder that also raises the folder events.
+    /// </summary>
+    [ComImport]
+    [Guid("00063006-0000-0000-C000-000000000046")]
+    public interface Folder : MAPIFolder, MAPIFolderEvents_12_Event
+    {
+    }
+
+    [ComImport]
+    [Guid("00063040-0000-0000-C000-000000000046")]
+    public interface _Folders : IEnumerable
+    {
+        /// <summary>
+        /// Accepts a folder name or a 1-based position. Outlook raises a COM error when no folder
+        /// has the name.
+        /// </summary>
+        MAPIFolder this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(81)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    [ComImport]
+    [Guid("00063040-0000-0000-C000-000000000046")]
+    public interface Folders : _Folders
+    {
+    }
+
+    [ComImport]
+    [Guid("00063041-0000-0000-C000-000000000046")]
+    public interface _Items : IEnumerable
+    {
+        /// <summary>
+        /// When true, a restricted or enumerated collection lists each occurrence of a series in
+        /// place of its master. Outlook honours it only on a collection sorted by [Start].
+        /// </summary>
+        [DispId(206)]
+        bool IncludeRecurrences
+        {
+            [MethodImpl(MethodImplOptions.InternalCall), DispId(206)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall), DispId(206)]
+            [param: In]
+            set;
+        }
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(95)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object Add([In, Optional, MarshalAs(UnmanagedType.Struct)] object Type);
+
+        /// <summary>
+        /// Returns a new collection holding the items that match the filter, for example
+        /// "[Start] >= '12/14/2015 10:00 AM'".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(100)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Items Restrict([In, MarshalAs(UnmanagedType.BStr)] string Filter);
+
+        /// <summary>
+        /// Property is a bracketed property name such as "[Start]".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(97)]
+        void Sort([In, MarshalAs(UnmanagedType.BStr)] string Property, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Descending);
+    }
+
+    [ComImport]
+    [Guid("00063077-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface ItemsEvents
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61441)]
+        void ItemAdd([In, MarshalAs(UnmanagedType.IDispatch)] object Item);
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61442)]
+        void ItemChange([In, MarshalAs(UnmanagedType.IDispatch)] object Item);
+    }
+
+    [ComEventInterface(typeof(ItemsEvents), typeof(ItemsEvents))]
+    public interface ItemsEvents_Event
+    {
+        /// <summary>
+        /// Raised when an item is added to the folder, by the user or by code.
+        /// </summary>
+        event ItemsEvents_ItemAddEventHandler ItemAdd;
+
+        /// <summary>
+        /// Raised when an item of the folder is saved with changes.
+        /// </summary>
+        event ItemsEvents_ItemChangeEventHandler ItemChange;
+    }
+
+    /// <summary>
+    /// Keep a reference to the collection for as long as its events are wanted: once the
+    /// collection is released, Outlook raises no more events through it.
+    /// </summary>
+    [ComImport]
+    [Guid("00063041-0000-0000-C000-000000000046")]
+    public interface Items : _Items, ItemsEvents_Event
+    {
+    }
+
+    [ComImport]
+    [Guid("0006302B-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface ItemEvents_10
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(64117)]
+        void BeforeDelete([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, Out] ref bool Cancel);
+    }
+
+    [ComEventInterface(typeof(ItemEvents_10), typeof(ItemEvents_10))]
+    public interface ItemEvents_10_Event
+    {
+        event ItemEvents_10_BeforeDeleteEventHandler BeforeDelete;
+    }
+
+    [ComImport]
+    [Guid("00063033-0000-0000-C000-000000000046")]
+    public interface _AppointmentItem
+    {
+        string Body
+        {
+            [DispId(37120), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(37120), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        OlBusyStatus BusyStatus
+        {
+            [DispId(33285), MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [DispId(33285), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            set;
+        }
+
+        /// <summary>
+        /// Category names separated by the list separator, for example "Red, Blue".
+        /// </summary>
+        string Categories
+        {
+            [DispId(36865), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(36865), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        DateTime End
+        {
+            [DispId(33294), MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [DispId(33294), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            set;
+        }
+
+        /// <summary>
+        /// Empty until the item is first saved; an occurrence shares the entry id of its master.
+        /// </summary>
+        string EntryID { [DispId(61470), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        bool IsRecurring { [DispId(33315), MethodImpl(MethodImplOptions.InternalCall)] get; }
+        ItemProperties ItemProperties { [DispId(64009), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        OlRecurrenceState RecurrenceState { [DispId(62789), MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+        string RequiredAttendees
+        {
+            [DispId(3588), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(3588), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        OlSensitivity Sensitivity
+        {
+            [DispId(54), MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [DispId(54), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            set;
+        }
+
+        DateTime Start
+        {
+            [DispId(33293), MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [DispId(33293), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            set;
+        }
+
+        string Subject
+        {
+            [DispId(55), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(55), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        UserProperties UserProperties { [DispId(63510), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        /// <summary>
+        /// Deletes the item, or, called on an occurrence, only that occurrence.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61514)]
+        void Delete();
+
+        /// <summary>
+        /// Makes the item recurring when it was not; the pattern starts as weekly on the item's day.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61604)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        RecurrencePattern GetRecurrencePattern();
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61512)]
+        void Save();
+    }
+
+    /// <summary>
+    /// The coclass interface of an appointment: the item's members and its events.
+    /// </summary>
+    [ComImport]
+    [Guid("00063033-0000-0000-C000-000000000046")]
+    public interface AppointmentItem : _AppointmentItem, ItemEvents_10_Event
+    {
+    }
+
+    [ComImport]
+    [Guid("00063021-0000-0000-C000-000000000046")]
+    public interface _ContactItem
+    {
+        string BusinessAddress
+        {
+            [DispId(32795), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32795), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string BusinessAddressCity
+        {
+            [DispId(32838), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32838), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string BusinessAddressPostalCode
+        {
+            [DispId(32837), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32837), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string BusinessAddressState
+        {
+            [DispId(32839), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32839), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string BusinessTelephoneNumber
+        {
+            [DispId(14856), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14856), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string CompanyName
+        {
+            [DispId(14870), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14870), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string Email1Address
+        {
+            [DispId(32899), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32899), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string EntryID { [DispId(61470), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        string FirstName
+        {
+            [DispId(14854), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14854), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string HomeAddress
+        {
+            [DispId(32794), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(32794), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string HomeAddressCity
+        {
+            [DispId(14937), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14937), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string HomeAddressPostalCode
+        {
+            [DispId(14939), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14939), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string HomeAddressState
+        {
+            [DispId(14940), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14940), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string JobTitle
+        {
+            [DispId(14871), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14871), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string LastName
+        {
+            [DispId(14865), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14865), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string MiddleName
+        {
+            [DispId(14916), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14916), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        string MobileTelephoneNumber
+        {
+            [DispId(14876), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [DispId(14876), MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61512)]
+        void Save();
+    }
+
+    [ComImport]
+    [Guid("00063021-0000-0000-C000-000000000046")]
+    public interface ContactItem : _ContactItem, ItemEvents_10_Event
+    {
+    }
+
+
+    /// <summary>
+    /// A changed or deleted occurrence of a series.
+    /// </summary>
+    [ComImport]
+    [Guid("0006304D-0000-0000-C000-000000000046")]
+    public interface Exception
+    {
+    }
+
+    [ComImport]
+    [Guid("00063007-0000-0000-C000-000000000046")]
+    public interface Attachment
+    {
+    }
+
+    /// <summary>
+    /// A table of a folder's items, read row by row. Outlook gives it a default set of columns;
+    /// Columns.Add adds more, by property name or schema name.
+    /// </summary>
+    [ComImport]
+    [Guid("000630D2-0000-0000-C000-000000000046")]
+    public interface Table
+    {
+        Columns Columns { [DispId(64099), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        /// <summary>
+        /// Returns the next row and moves past it, or null once the end of the table is reached.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(64093)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Row GetNextRow();
+    }
+
+    [ComImport]
+    [Guid("000630D4-0000-0000-C000-000000000046")]
+    public interface Columns : IEnumerable
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(95)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Column Add([In, MarshalAs(UnmanagedType.BStr)] string Name);
+    }
+
+    [ComImport]
+    [Guid("000630D5-0000-0000-C000-000000000046")]
+    public interface Column
+    {
+    }
+
+    [ComImport]
+    [Guid("000630D3-0000-0000-C000-000000000046")]
+    public interface Row
+    {
+        /// <summary>
+        /// Index is a 1-based column position or a column name; a binary value such as an entry
+        /// id comes back as a hex string.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(64107)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string BinaryToString([In, MarshalAs(UnmanagedType.Struct)] object Index);
+    }
+
     /// <summary>
     /// Values are powers of two so that several days can share one mask.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlDaysOfWeek")]
     public enum OlDaysOfWeek
     {
         olSunday = 1,
@@ -302,7 +930,27 @@ namespace Microsoft.Office.Interop.Outlook
         olFriday = 32,
         olSaturday = 64
     }
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlItemType")]
+    public enum OlBusyStatus
+    {
+        olFree = 0,
+        olTentative = 1,
+        olBusy = 2,
+        olOutOfOffice = 3,
+        olWorkingElsewhere = 4
+    }
+    public enum OlDefaultFolders
+    {
+        olFolderDeletedItems = 3,
+        olFolderOutbox = 4,
+        olFolderSentMail = 5,
+        olFolderInbox = 6,
+        olFolderCalendar = 9,
+        olFolderContacts = 10,
+        olFolderJournal = 11,
+        olFolderNotes = 12,
+        olFolderTasks = 13,
+        olFolderDrafts = 16,
+    }
     public enum OlItemType
     {
         olMailItem = 0,
@@ -320,7 +968,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// No explicit values, so members number 0 to 3 in order. Reordering them changes what
     /// Outlook's values map to.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlRecurrenceState")]
     public enum OlRecurrenceState
     {
         olApptNotRecurring,
@@ -331,7 +978,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Values must match Outlook's own numbering, because they cross COM as plain integers.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlRecurrenceType")]
     public enum OlRecurrenceType
     {
         olRecursDaily = 0,
@@ -341,7 +987,6 @@ namespace Microsoft.Office.Interop.Outlook
         olRecursYearly = 5,
         olRecursYearNth = 6,
     }
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlSensitivity")]
     public enum OlSensitivity
     {
         olNormal = 0,
@@ -352,7 +997,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Numbered implicitly from 0, so the order of members must stay as it is.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlViewType")]
     public enum OlViewType
     {
         olTableView,
@@ -364,7 +1008,6 @@ namespace Microsoft.Office.Interop.Outlook
         olDailyTaskListView,
         olPeopleView
     }
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlUserPropertyType")]
     public enum OlUserPropertyType
     {
         olOutlookInternal = 0,
@@ -382,26 +1025,20 @@ namespace Microsoft.Office.Interop.Outlook
         olEnumeration = 21,
         olSmartFrom = 22
     }
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_SelectionChangeEventHandler")]
     public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_FolderSwitchEventHandler")]
     public delegate void ExplorerEvents_10_FolderSwitchEventHandler();
     /// <summary>
     /// Item arrives as IDispatch and may be any item type. Test its type before casting.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemsEvents_ItemAddEventHandler")]
     public delegate void ItemsEvents_ItemAddEventHandler([MarshalAs(UnmanagedType.IDispatch), In] object Item);
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemsEvents_ItemChangeEventHandler")]
     public delegate void ItemsEvents_ItemChangeEventHandler([In, MarshalAs(UnmanagedType.IDispatch)] object Item);
     /// <summary>
     /// Setting Cancel to true stops the deletion.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_BeforeDeleteEventHandler")]
     public delegate void ItemEvents_10_BeforeDeleteEventHandler([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, Out] ref bool Cancel);
     /// <summary>
     /// Outlook passes MoveTo as null when the item is being deleted permanently rather than moved.
     /// Setting Cancel to true keeps the item where it is.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.MAPIFolderEvents_12_BeforeItemMoveEventHandler")]
     public delegate void MAPIFolderEvents_12_BeforeItemMoveEventHandler([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, MarshalAs(UnmanagedType.Interface)] MAPIFolder MoveTo, [In, Out] ref bool Cancel);
 }
