@@ -5,17 +5,26 @@ namespace BelraVio.Tests
 {
     /// <summary>
     /// Points the application-data folder at a fresh temporary profile, so that the code's
-    /// "Local\BelraVio" files land there.
+    /// "Local\BelraVio" files land there; disposing it points it back.
     /// </summary>
-    public static class Profile
+    public sealed class Profile : IDisposable
     {
-        public static string Fresh()
+        private readonly string _previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public string Folder { get; }
+
+        public Profile()
         {
             var root = Path.Combine(Path.GetTempPath(), "belravio-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, ".config"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, ".config"));
-            Directory.CreateDirectory(Path.Combine(root, "Local", "BelraVio"));
-            return Path.Combine(root, "Local", "BelraVio");
+            Folder = Path.Combine(root, "Local", "BelraVio");
+            Directory.CreateDirectory(Folder);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previous);
         }
     }
 }

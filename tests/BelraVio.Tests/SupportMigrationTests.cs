@@ -10,7 +10,8 @@ namespace BelraVio.Tests
         [Fact]
         public void Migration_adds_its_column_to_the_encrypted_database()
         {
-            var file = Path.Combine(Profile.Fresh(), "aplus.db");
+            using var profile = new Profile();
+            var file = Path.Combine(profile.Folder, "aplus.db");
             using (var db = new SQLiteConnection($"Data Source ={file};Password=DB_PASSWORD_PLACEHOLDER"))
             {
                 db.Open();

@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using BelraVio.Host;
+using BelraVio.OutlookConnectUp.Common.Enums;
+using BelraVio.OutlookConnectUp.SyncWorker;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelraVio.Tests
+{
+    [CollectionDefinition("AddIn")]
+    public class AddInCollection : ICollectionFixture<AddIn>
+    {
+    }
+
+    /// <summary>
+    /// The program as it runs: a fresh profile, the booking service stand-in on a free port with
+    /// the setting pointing at it, and the add-in started by the host example's Outlook.
+    /// </summary>
+    public sealed class AddIn : IDisposable
+    {
+        public const string User = "frontdesk", Password = "salon123";
+
+        public Profile Profile { get; } = new Profile();
+        public BookingService.Server Service { get; }
+        public OutlookHost Host { get; } = new OutlookHost();
+
+        public AddIn()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Service = new BookingService.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json"));
+            Service.Start(port);
+            Environment.SetEnvironmentVariable("BELRAVIO_SERVER", "http://127.0.0.1:" + port);
+            Host.Start();
+            WaitForSync();
+            SignIn(User, Password);
+            WaitForSync();
+        }
+
+        /// <summary>Signs in through the settings view, as the ribbon's Settings button opens it.</summary>
+        public static BelraVio.OutlookConnectUp.Views.ApplicationSetting SignIn(string user, string password)
+        {
+            var view = new BelraVio.OutlookConnectUp.Views.ApplicationSetting();
+            Ui.Type(view, "txUserName", user);
+            Ui.Type(view, "txPassword", password);
+            Ui.Click(view, "btnSignIn");
+            return view;
+        }
+
+        /// <summary>Pumps the UI until the running synchronisation has ended.</summary>
+        public static void WaitForSync()
+        {
+            Wait(() => SyncApp.SyncTimerStatus != SyncTimerStatus.Syncing, 120);
+        }
+
+        /// <summary>Pumps the UI until the condition holds; false when it never does in time.</summary>
+        public static bool Wait(Func<bool> condition, int seconds = 30)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+            Host.AddIn.OnShutdown();
+            Service.Stop();
+            Profile.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Answers the message boxes that a job shows, as a user would, and keeps their texts.
+    /// </summary>
+    public sealed class Dialogs : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 50 };
+
+        public System.Collections.Generic.List<string> Texts { get; } = new System.Collections.Generic.List<string>();
+
+        public Dialogs(DialogResult answer = DialogResult.OK)
+        {
+            _timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    Texts.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + box.Text);
+                    box.DialogResult = answer;
+                    box.Close();
+                }
+            };
+            _timer.Start();
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+}
