@@ -61,7 +61,12 @@ namespace BelraVio.OutlookConnectUp
             _contactItems = session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderContacts).Items;
             _contactItems.ItemChange += _methods.ContactChange;
 
-            // Applies the pending migrations, runs the first sync and then keeps the sync timer going.
+            // The session configuration is loaded from the file a former start left; the update
+            // check (which writes into it) decides whether the add-in may run
+            // (SessionState.AllowedToRun), as the ribbon's actions check it first; then the pending
+            // migrations are applied, the first sync runs and the sync timer keeps going.
+            Session.SessionState.LoadAppConfiguration();
+            Session.SessionState.CheckForUpdates();
             SyncApp.InitSyncProcessManually();
             SyncApp.StartKeepTokenAlive();
         }

@@ -24,11 +24,14 @@ namespace BookingService
 
     public class Server
     {
-        private readonly HttpListener _listener = new HttpListener();
+        private HttpListener _listener;
         private readonly Store _store;
         private Thread _thread;
 
         public int Port { get; private set; }
+
+        /// <summary>What the service holds; lock it while changing it, as requests do.</summary>
+        public Store Store => _store;
 
         public Server(string seedPath)
         {
@@ -37,7 +40,9 @@ namespace BookingService
 
         public void Start(int port)
         {
+            // A new listener each time, so that a stopped service can be started again.
             Port = port;
+            _listener = new HttpListener();
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _listener.Prefixes.Add("http://localhost:" + port + "/");
             _listener.Start();
@@ -54,10 +59,11 @@ namespace BookingService
 
         private void Listen()
         {
-            while (_listener.IsListening)
+            var listener = _listener;
+            while (listener.IsListening)
             {
                 HttpListenerContext context;
-                try { context = _listener.GetContext(); }
+                try { context = listener.GetContext(); }
                 catch (Exception) { return; } // the listener was stopped
                 ThreadPool.QueueUserWorkItem(_ => Handle(context));
             }

@@ -74,10 +74,13 @@ namespace BookingService
 
         // ---- sign-in -------------------------------------------------------------------------
 
+        // The seed's users, each with its own token.
+        private IEnumerable<JObject> Logins => ((JArray)_seed["logins"]).Cast<JObject>();
+
         public JObject SignIn(string username, string password)
         {
-            var login = (JObject)_seed["login"];
-            if (username == null || username != (string)login["username"] || password != (string)login["password"]) return null;
+            var login = Logins.FirstOrDefault(l => username != null && username == (string)l["username"] && password == (string)l["password"]);
+            if (login == null) return null;
             var details = (JObject)login["details"].DeepClone();
             details["token"] = login["token"];
             details["createdTimestamp"] = Now();
@@ -85,7 +88,7 @@ namespace BookingService
             return details;
         }
 
-        public bool IsValidToken(string token) => !string.IsNullOrEmpty(token) && token == (string)_seed["login"]["token"];
+        public bool IsValidToken(string token) => !string.IsNullOrEmpty(token) && Logins.Any(l => token == (string)l["token"]);
 
         public JObject Renew(string token) =>
             new JObject { ["token"] = token, ["expireTimestamp"] = DateTime.Now.AddHours(1).ToString(Format) };
@@ -423,6 +426,8 @@ namespace BookingService
                 ["recurrenceRule"] = master.GetValue("recurrenceRule", NoCase)
             };
             if (master["failedStartDates"] == null) master["failedStartDates"] = new JArray();
+            // The occurrences as recurringObjects: a reserve series' subject is its first one's description.
+            master["recurringObjects"] = new JArray(occurrences.Select(o => o.DeepClone()));
             master["masterAppointment"] = new JObject
             {
                 ["id"] = master["id"],

@@ -19,6 +19,19 @@ namespace MetroFramework.Controls
         public bool UseSelectable { get; set; }
 
         public bool UseStyleColors { get; set; }
+
+        /// <summary>
+        /// As on Windows: an object that is not in the list leaves the selection as it is (Mono's
+        /// combo box would clear it).
+        /// </summary>
+        public new object SelectedItem
+        {
+            get { return base.SelectedItem; }
+            set
+            {
+                if (value == null || Items.Contains(value)) base.SelectedItem = value;
+            }
+        }
     }
 
     public class MetroDateTime : DateTimePicker

@@ -42,6 +42,15 @@ namespace MetroFramework.Forms
             }
         }
 
+        /// <summary>
+        /// Keeps the form at least at its MinimumSize, as Windows does; Mono's AutoSize layout
+        /// sets the size from the docked children alone (a few pixels wide) past it.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            base.SetBoundsCore(x, y, System.Math.Max(width, MinimumSize.Width), System.Math.Max(height, MinimumSize.Height), specified);
+        }
+
         protected override void OnTextChanged(System.EventArgs e)
         {
             base.OnTextChanged(e);

@@ -65,6 +65,7 @@ namespace BelraVio.Tests
         /// <summary>Pumps the UI until the condition holds; false when it never does in time.</summary>
         public static bool Wait(Func<bool> condition, int seconds = 30)
         {
+            PostToThisThread();
             var end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
@@ -73,6 +74,21 @@ namespace BelraVio.Tests
                 Thread.Sleep(50);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts (a BackgroundWorker's completion, say)
+        /// through one static control, made on the thread that first needed it; xunit runs each
+        /// test on a thread of its own, so that control is remade on the thread that pumps.
+        /// </summary>
+        private static void PostToThisThread()
+        {
+            var field = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            var control = (Control)field?.GetValue(null);
+            if (control == null || !control.InvokeRequired) return;
+            var here = new Control();
+            here.CreateControl();
+            field.SetValue(null, here);
         }
 
         public void Dispose()
@@ -97,9 +113,14 @@ namespace BelraVio.Tests
         {
             _timer.Tick += (s, e) =>
             {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name.Contains("MessageBox")).ToList())
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && (f.GetType().Name.Contains("MessageBox") || f.GetType() == typeof(Form))).ToList())
                 {
-                    Texts.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + box.Text);
+                    // Mono's message box draws its message itself and keeps it in msgbox_text.
+                    var message = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(box);
+                    Texts.Add(message + " " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + box.Text);
+                    // The add-in's own prompts (Helpers/Prompt) are plain forms: their button is pressed.
+                    var button = box.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(x => x.DialogResult == answer);
+                    if (button != null) button.PerformClick();
                     box.DialogResult = answer;
                     box.Close();
                 }

@@ -68,7 +68,7 @@ namespace BelraVio.OutlookConnectUp.Contexts
                     Init();
                     // On first run this writes the defaults, and SaveConfiguration also reloads
                     // the session configuration before the file is read back.
-                    SaveConfiguration(new AppConfigDto { LimitNumberOfDays = "60 Days", SyncFrequency = "15 Minutes", CalendarName = "Calendar", ConnectedToApptPlus = false, Update = false, UpdateFileName = "", UpdateLocal = false, UpdateUrl = "", IsFirstSync = true, SyncNativeAppointments = true });
+                    SaveConfiguration(new AppConfigDto { LimitNumberOfDays = "60 Days", SyncFrequency = "15 Minutes", CalendarName = "Calendar", ConnectedToApptPlus = false, Update = false, UpdateFileName = "", UpdateLocal = false, UpdateUrl = "", IsFirstSync = true, SyncNativeAppointments = true, appsyncstatus = "Busy" });
                     // Recurses once. The file now exists, so the second call takes the read path
                     // unless the write failed.
                     return ReadConfiguration();

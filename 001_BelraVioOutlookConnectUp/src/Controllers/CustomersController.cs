@@ -611,8 +611,8 @@ namespace BelraVio.OutlookConnectUp.Controllers
             {
                 customer.RowTrack = Guid.NewGuid().ToString();
 
-                // Stays empty when no contact item is given, so the tracked row then has no
-                // mail-client link.
+                // When no contact item is given, one is made below once the service has created
+                // the customer, so the tracked row always has its mail-client link.
                 var olkContactId = "";
                 if (olkContact != null)
                 {
@@ -626,6 +626,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 {
                     customer.Id = responseApi.ResponseObject.Id;
                     var tCustomer = responseApi.ResponseObject.CustomerDetails.ToTrackedCustomer(responseApi.ResponseObject.Id);
+                    if (olkContact == null) olkContactId = Outlook.Services.Contacts.Add(tCustomer).EntryID;
                     FillTrackedCustomerRequiredFields(customer, tCustomer, olkContactId, synced: true);
                     var saveResponse = SaveCustomerToLocalDb(tCustomer);
                     if (!saveResponse)

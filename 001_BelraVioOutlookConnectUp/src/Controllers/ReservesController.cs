@@ -66,11 +66,13 @@ namespace BelraVio.OutlookConnectUp.Controllers {
 		}
 
 		/// <summary>
-		/// Reserves whose description contains the reference text are left out of the sync. They
-		/// are neither added to the calendar nor counted as present on the server.
+		/// Reserves whose description contains the reference text, and occurrences of recurring
+		/// reserves (which the recurring reserves sync keeps in their Outlook series), are left
+		/// out of the sync. They are neither added to the calendar nor counted as present on the
+		/// server.
 		/// </summary>
 		private List<AppointmentRecurrentDto> FilterReserves(IEnumerable<AppointmentRecurrentDto> reserves) {
-			return reserves.Where(x => { return !x.Description.Contains(AppEnviroment.OutlookReferenceText); }).ToList();
+			return reserves.Where(x => { return !x.IsRecurring && !x.Description.Contains(AppEnviroment.OutlookReferenceText); }).ToList();
 		}
 		
 		public void AddRange(IEnumerable<AppointmentRecurrentDto> appointments) {

@@ -20,6 +20,18 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             return result;
         }
 
+        /// <summary>
+        /// Saves a new contact in the default Contacts folder and fills it as Update does; its
+        /// EntryID links the tracked customer to it.
+        /// </summary>
+        public ContactItem Add(TrackedCustomer contact)
+        {
+            var item = (ContactItem)Globals.ThisAddin.Application.CreateItem(OlItemType.olContactItem);
+            item.Save();
+            Update(contact, item.EntryID);
+            return item;
+        }
+
         public void Update(TrackedCustomer contact, string entryId = "")
         {
             try

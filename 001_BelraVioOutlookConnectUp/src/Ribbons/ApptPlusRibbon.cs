@@ -220,11 +220,11 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             try
             {
-                // This creates its own Outlook Application object and does not use the add-in's
-                // instance. Any failure, or a view that is not a calendar, falls back to the
+                // Outlook runs one instance, the one hosting the add-in, so its Application is
+                // asked. Any failure, or a view that is not a calendar, falls back to the
                 // current local time.
                 Microsoft.Office.Interop.Outlook.Application app = null;
-                app = new Microsoft.Office.Interop.Outlook.Application();
+                app = Globals.ThisAddin.Application;
                 Microsoft.Office.Interop.Outlook.Explorer objExplorer = app.ActiveExplorer();
                 Microsoft.Office.Interop.Outlook.View objView = objExplorer.CurrentView as Microsoft.Office.Interop.Outlook.View;
 
@@ -1274,14 +1274,13 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
                 Extensions.MarshalExtensions.ShutDownAllInstances(obj);
 
-                // Although this menu is about recurrence, the occurrence is looked up in the
-                // tracked table and not in the series master table.
-                var objCurrentRecurringItem = DbRepositories.Db.Tables.TrackedAppointments.GetItem(objItem.EntryId);
-
-                // The tracked type and the recurring object type are different enums, so they are
-                // compared by member name. Any name that does not match Appointment opens the
+                // The occurrence shares its series' entry id, so the series master tells whether
+                // it is an appointment or a reserve (reserve occurrences are kept as RaptDetail
+                // rows, not in the tracked table). Any type other than Appointment opens the
                 // reserve view.
-                if (objCurrentRecurringItem.TrackAppointmentType.ToString() == Common.Enums.RecurringObjectTypes.Appointment.ToString())
+                var objCurrentRecurringItem = DbRepositories.Db.Tables.RaptMaster.GetItem(objItem.EntryId);
+
+                if (objCurrentRecurringItem.ObjectType == Common.Enums.RecurringObjectTypes.Appointment)
                 {
                     if (CheckWindowOpen("ModifyAppointment"))
                         return;
@@ -1420,7 +1419,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
             // The selected contact is looked up among the tracked customers, so the menu shows
             // only for a tracked contact.
             _isTracked = control.Context is Microsoft.Office.Interop.Outlook.Selection selection && selection[1] is Microsoft.Office.Interop.Outlook.ContactItem contact
-                ? DbRepositories.Db.Tables.TrackedCustomers.GetCustomer(contact.EntryID)
+                ? DbRepositories.Db.Tables.TrackedCustomers.GetCustomerByOutlookId(contact.EntryID)
                 : null;
             return _isTracked != null && _isTracked.Any();
         }
@@ -1470,7 +1469,7 @@ namespace BelraVio.OutlookConnectUp.Ribbons
                     // is used from a contacts selection.
                     Microsoft.Office.Interop.Outlook.ContactItem obj = objSelectedContext[1];
 
-                    var objTrackedCustomers = DbRepositories.Db.Tables.TrackedCustomers.GetCustomer(obj.EntryID);
+                    var objTrackedCustomers = DbRepositories.Db.Tables.TrackedCustomers.GetCustomerByOutlookId(obj.EntryID);
 
                     if (objTrackedCustomers.Any())
                     {

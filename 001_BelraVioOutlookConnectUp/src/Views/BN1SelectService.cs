@@ -570,8 +570,8 @@ namespace BelraVio.OutlookConnectUp.Views
                         {
                             // Only the first entry of availableTimeSlots is read. Slots from any
                             // further entries are ignored, and the start timestamps are turned
-                            // into short time strings for display.
-                            var query = availableTimeSlots.Select(s => s.Slots.Select(sx => sx.StartTimestamp.ToDateTime().ToShortTimeString()).Select(sx => sx)).Select(s => new { Slots = s }).First();
+                            // into "hh:mm tt" strings for display, the form the filter below parses.
+                            var query = availableTimeSlots.Select(s => s.Slots.Select(sx => sx.StartTimestamp.ToDateTime().ToString("hh:mm tt", CultureInfo.InvariantCulture)).Select(sx => sx)).Select(s => new { Slots = s }).First();
                             times = query.Slots.ToList();
                             actualSlots = new List<string>();
                             // Slots are filtered against the clock only when the picked date is

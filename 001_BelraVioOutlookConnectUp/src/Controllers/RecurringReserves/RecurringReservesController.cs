@@ -230,16 +230,16 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
         }
 
         /// <summary>
-        /// Inserts the new master row before deleting the old one by the local id. If a step throws
-        /// after the insert, both rows can remain. Details are replaced as a whole set for the old
-        /// id.
+        /// Deletes the old master row by the series id before inserting the new one, which keeps
+        /// that id. If a step throws after the delete, no master row remains. Details are replaced
+        /// as a whole set for the old id.
         /// </summary>
         private static bool UpdateRrsrvSeriesOnLocalDb(RaptMaster dbRaptMaster, RecurringAppointmentDto apiRrsrv, RecurringAppointmentDto locRrsrv, IEnumerable<RaptDetail> dbRaptDetails)
         {
             try
             {
-                RaptMasterTable.Add(dbRaptMaster);
                 RaptMasterTable.Delete(locRrsrv.Id);
+                RaptMasterTable.Add(dbRaptMaster);
                 RaptDetailTable.RemoveSeriesOccurrences(locRrsrv.Id);
                 RaptDetailTable.AddRange(dbRaptDetails);
                 return true;
