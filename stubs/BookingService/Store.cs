@@ -436,7 +436,9 @@ namespace BookingService
                 ["externalNotes"] = master.GetValue("body", NoCase),
                 ["reason"] = master.GetValue("reason", NoCase),
                 ["startTimeStamp"] = master.GetValue("startTimestamp", NoCase),
-                ["endTimeStamp"] = master.GetValue("endTimestamp", NoCase),
+                // The master appointment spans the series: from its start to its end date at the occurrences' end time.
+                ["endTimeStamp"] = endDate != null && Date(first.GetValue("endTimestamp", NoCase)) is DateTime last
+                    ? (endDate.Value.Date + last.TimeOfDay).ToString(Format) : master.GetValue("endTimestamp", NoCase),
                 ["createTimestamp"] = created,
                 ["lastUpdateTimestamp"] = master["lastUpdateTimestamp"] ?? created,
                 ["deleted"] = false,

@@ -140,6 +140,8 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringAppointments
                     rapt.Id = apiDetails.id;
                     var newRaptMaster = rapt.ToRaptMaster(olkMockMaster.EntryId, localRaptMaster.ClientMasterId);
                     newRaptMaster.Subject = olkMockMaster.Subject;
+                    // The view sends the first occurrence's end; the series ends where the master now does.
+                    newRaptMaster.End = olkMockMaster.End;
                     newRaptMaster.Body = rapt.Body;
                     newRaptMaster.RoomId = rapt.RoomId;
                     newRaptMaster.RecurEnd = rapt.RecurEnd;
