@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using BelraVio.Host;
 using BelraVio.OutlookConnectUp.Common.Enums;
+using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.SyncWorker;
 using Xunit;
 
@@ -54,6 +55,38 @@ namespace BelraVio.Tests
             Ui.Type(view, "txPassword", password);
             Ui.Click(view, "btnSignIn");
             return view;
+        }
+
+        /// <summary>The newest shown view of the type, once it has opened.</summary>
+        public static T Opened<T>() where T : Form
+        {
+            Wait(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), 10);
+            return Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+        }
+
+        /// <summary>The booking service's records of a resource.</summary>
+        public Newtonsoft.Json.Linq.JObject[] ServiceItems(string resource)
+        {
+            lock (Service.Store) return Service.Store.Query(resource, new Newtonsoft.Json.Linq.JObject()).ToArray();
+        }
+
+        /// <summary>An appointment booked at the service by someone else; returns its id.</summary>
+        public int BookedAtService(int customerId, int serviceId, DateTime start, int minutes, string notes = "")
+        {
+            lock (Service.Store)
+                return (int)Service.Store.Create("appointments", Newtonsoft.Json.Linq.JObject.FromObject(new
+                {
+                    clientId = 1, clientMasterId = 100, employeeId = 11, customerId, roomId = 1, services = new[] { serviceId },
+                    startTimestamp = start.ToApiDateTimeString(), endTimestamp = start.AddMinutes(minutes).ToApiDateTimeString(),
+                    statusId = 1, numberInGroup = 1, customerNotes = notes, employeeNotes = ""
+                }))["id"];
+        }
+
+        /// <summary>The Outlook calendar or contacts item with the given EntryID, or null.</summary>
+        public T OutlookItem<T>(string entryId)
+        {
+            return Host.Outlook.Calendar.Contents.Concat(Host.Outlook.Contacts.Contents)
+                .Where(i => i.EntryID == entryId).OfType<T>().SingleOrDefault();
         }
 
         /// <summary>Pumps the UI until the running synchronisation has ended.</summary>

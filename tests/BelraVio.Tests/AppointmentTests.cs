@@ -35,12 +35,6 @@ namespace BelraVio.Tests
                 form.Dispose();
         }
 
-        private static T Open<T>() where T : Form
-        {
-            AddIn.Wait(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), 10);
-            return Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
-        }
-
         /// <summary>The service stand-in can't be reached while this lives.</summary>
         private sealed class Offline : IDisposable
         {
@@ -65,12 +59,12 @@ namespace BelraVio.Tests
         {
             _addIn.Host.Outlook.Explorer.SelectTime(day.Date.AddHours(8));
             _addIn.Host.Invoke("OnNewApointment", "NewAppointment");
-            var search = Open<Search>();
+            var search = AddIn.Opened<Search>();
             Assert.NotNull(search);
             Ui.Type(search, "txPrimaryFilter", lastName);
             Ui.Click(search, "btnSearch");
             Ui.Click(search, "btnBook");
-            var services = Open<BN1SelectService>();
+            var services = AddIn.Opened<BN1SelectService>();
             Assert.True(services != null, string.Join(" | ", dialogs.Texts));
             return services;
         }
@@ -81,7 +75,7 @@ namespace BelraVio.Tests
             services = OpenServices(lastName, day, dialogs);
             Ui.Field<ComboBox>(services, "cbServices").SelectedValue = serviceId;
             Ui.Click(services, "btnFindAvailableTimes");
-            var times = Open<BN2SelectTime>();
+            var times = AddIn.Opened<BN2SelectTime>();
             Assert.True(times != null, string.Join(" | ", dialogs.Texts));
             return times;
         }
@@ -113,32 +107,20 @@ namespace BelraVio.Tests
         /// <summary>An appointment made at the service and brought into Outlook by a sync.</summary>
         private TrackedAppointment Synced(int customerId, int serviceId, int minutes, DateTime at, string notes)
         {
-            int id;
-            lock (_addIn.Service.Store)
-                id = (int)_addIn.Service.Store.Create("appointments", JObject.FromObject(new
-                {
-                    clientId = 1, clientMasterId = 100, employeeId = 11, customerId, roomId = 1, services = new[] { serviceId },
-                    startTimestamp = at.ToApiDateTimeString(), endTimestamp = at.AddMinutes(minutes).ToApiDateTimeString(),
-                    statusId = 1, numberInGroup = 1, customerNotes = notes, employeeNotes = ""
-                }))["id"];
+            var id = _addIn.BookedAtService(customerId, serviceId, at, minutes, notes);
             SyncApp.InitSyncProcessManually();
             AddIn.WaitForSync();
             var tracked = Db.Tables.TrackedAppointments.GetAppts(id).Single();
-            Assert.NotNull(CalendarItem(tracked.OutlookId));
+            Assert.NotNull(_addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId));
             return tracked;
-        }
-
-        private OutlookInterop.AppointmentItem CalendarItem(string entryId)
-        {
-            return _addIn.Host.Outlook.Calendar.Contents.OfType<OutlookInterop.AppointmentItem>().SingleOrDefault(i => i.EntryID == entryId);
         }
 
         /// <summary>Selects the booked item in the calendar and calls the context-menu action.</summary>
         private ModifyAppointment OpenFromCalendar(TrackedAppointment tracked, string callback, string controlId, Dialogs dialogs)
         {
-            _addIn.Host.Outlook.Explorer.Select(CalendarItem(tracked.OutlookId));
+            _addIn.Host.Outlook.Explorer.Select(_addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId));
             _addIn.Host.Invoke(callback, controlId);
-            var view = Open<ModifyAppointment>();
+            var view = AddIn.Opened<ModifyAppointment>();
             Assert.True(view != null, string.Join(" | ", dialogs.Texts));
             return view;
         }
@@ -159,7 +141,7 @@ namespace BelraVio.Tests
                 Assert.Equal(at, booked.StartTimestamp.ToDateTime());
                 Assert.Equal(at.AddMinutes(45), booked.EndTimestamp.ToDateTime());
                 Assert.Equal("First visit", booked.CustomerNotes);
-                var item = CalendarItem(tracked.OutlookId);
+                var item = _addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId);
                 Assert.NotNull(item);
                 Assert.Equal(at, item.Start);
                 Assert.Equal(at.AddMinutes(45), item.End);
@@ -259,7 +241,7 @@ namespace BelraVio.Tests
                 Assert.Equal(HairColouring, row.Services);
                 Assert.Equal(moved.ToApiDateTimeString(), row.StartTimestamp);
                 Assert.Equal(moved.AddMinutes(105).ToApiDateTimeString(), row.EndTimestamp);
-                var item = CalendarItem(tracked.OutlookId);
+                var item = _addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId);
                 Assert.Equal(moved, item.Start);
                 Assert.Equal(moved.AddMinutes(105), item.End);
                 Assert.Contains("Hair colouring", item.Subject);
@@ -285,7 +267,7 @@ namespace BelraVio.Tests
                     Assert.Contains(dialogs.Texts, t => t.Contains("There are errors in the form"));
                     Assert.False(view.IsDisposed);
                     Assert.Equal(at, Api.Services.Appointments.GetApiAppt(tracked.ApiId).ResponseObject.StartTimestamp.ToDateTime());
-                    Assert.Equal(at, CalendarItem(tracked.OutlookId).Start);
+                    Assert.Equal(at, _addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId).Start);
                 }
                 finally
                 {
@@ -308,7 +290,7 @@ namespace BelraVio.Tests
                 Assert.True(view.IsDisposed, string.Join(" | ", dialogs.Texts));
                 Assert.Contains(dialogs.Texts, t => t.Contains("Do you want to cancel your appointment?"));
                 Assert.Null(Api.Services.Appointments.GetApiAppt(tracked.ApiId).ResponseObject);
-                Assert.Null(CalendarItem(tracked.OutlookId));
+                Assert.Null(_addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId));
                 Assert.Null(Db.Tables.TrackedAppointments.GetItem(tracked.OutlookId));
             }
         }
@@ -326,7 +308,7 @@ namespace BelraVio.Tests
 
                 // Only a cancel the service confirmed removes the calendar item and the local row.
                 Assert.NotNull(Api.Services.Appointments.GetApiAppt(tracked.ApiId).ResponseObject);
-                Assert.NotNull(CalendarItem(tracked.OutlookId));
+                Assert.NotNull(_addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId));
                 Assert.NotNull(Db.Tables.TrackedAppointments.GetItem(tracked.OutlookId));
             }
         }

@@ -23,18 +23,11 @@ namespace BelraVio.Tests
             _addIn = addIn;
         }
 
-        private static T OpenForm<T>() where T : Form
-        {
-            T form = null;
-            AddIn.Wait(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null, 10);
-            return form;
-        }
-
         /// <summary>Ribbon New Customer: fills the form and presses Save.</summary>
         private CustomerDetails NewCustomer(string firstName, string lastName, string email)
         {
             _addIn.Host.Invoke("OnNewCustomer", "NewCustomer");
-            var view = OpenForm<CustomerDetails>();
+            var view = AddIn.Opened<CustomerDetails>();
             Assert.NotNull(view);
             Ui.Type(view, "txfirstName", firstName);
             Ui.Type(view, "txlastName", lastName);
@@ -51,14 +44,9 @@ namespace BelraVio.Tests
         /// <summary>The customer's details as the booking service keeps them, or null.</summary>
         private JToken ServiceCustomer(Func<JToken, bool> match)
         {
-            lock (_addIn.Service.Store)
-                return _addIn.Service.Store.Query("customers", new JObject()).Select(c => c["customerDetails"]).FirstOrDefault(match);
+            return _addIn.ServiceItems("customers").Select(c => c["customerDetails"]).FirstOrDefault(match);
         }
 
-        private OutlookInterop.ContactItem Contact(string entryId)
-        {
-            return _addIn.Host.Outlook.Contacts.Contents.OfType<OutlookInterop.ContactItem>().SingleOrDefault(c => c.EntryID == entryId);
-        }
 
         [Fact]
         public void New_customer_is_saved_to_the_service_the_local_database_and_an_Outlook_contact()
@@ -72,7 +60,7 @@ namespace BelraVio.Tests
                 Assert.NotNull(local);
                 Assert.True(local.Synced);
                 Assert.Equal("Hart", (string)ServiceCustomer(c => (int)c["id"] == local.Id)["lastName"]);
-                var contact = Contact(local.EntryId);
+                var contact = _addIn.OutlookItem<OutlookInterop.ContactItem>(local.EntryId);
                 Assert.NotNull(contact);
                 Assert.Equal("Nina", contact.FirstName);
                 Assert.Equal("nina.hart@mail.example", contact.Email1Address);
@@ -108,7 +96,7 @@ namespace BelraVio.Tests
             using (var dialogs = new Dialogs())
             {
                 _addIn.Host.Invoke("OnSearchCustomer", "SearchCustomer");
-                var search = OpenForm<Search>();
+                var search = AddIn.Opened<Search>();
                 try
                 {
                     Ui.Type(search, "txPrimaryFilter", "Zyxwv");
@@ -129,7 +117,7 @@ namespace BelraVio.Tests
             using (var dialogs = new Dialogs())
             {
                 _addIn.Host.Invoke("OnSearchCustomer", "SearchCustomer");
-                var search = OpenForm<Search>();
+                var search = AddIn.Opened<Search>();
                 Assert.NotNull(search);
                 try
                 {
@@ -140,7 +128,7 @@ namespace BelraVio.Tests
                     Assert.NotNull(LocalCustomer("laura.fischer@mail.example"));
 
                     Ui.Click(search, "btnDetails");
-                    var details = OpenForm<CustomerDetails>();
+                    var details = AddIn.Opened<CustomerDetails>();
                     Assert.NotNull(details);
                     Assert.True(details.IsUpdate);
                     Assert.Equal("Laura", Ui.Field<Control>(details, "txfirstName").Text);
@@ -163,10 +151,10 @@ namespace BelraVio.Tests
                 Assert.True(AddIn.Wait(() => created.IsDisposed, 20), string.Join(" | ", dialogs.Texts));
                 var local = LocalCustomer("omar.reyes@mail.example");
 
-                _addIn.Host.Outlook.Explorer.Select(Contact(local.EntryId));
+                _addIn.Host.Outlook.Explorer.Select(_addIn.OutlookItem<OutlookInterop.ContactItem>(local.EntryId));
                 Assert.True((bool)_addIn.Host.Invoke("ShowUpdateCustomer", "UpdateCustomer"));
                 _addIn.Host.Invoke("OnUpdateCustomer", "UpdateCustomer");
-                var view = OpenForm<CustomerDetails>();
+                var view = AddIn.Opened<CustomerDetails>();
                 Assert.NotNull(view);
                 Assert.Equal("Omar", Ui.Field<Control>(view, "txfirstName").Text);
                 Ui.Type(view, "txlastName", "Reyes-Lind");
@@ -178,7 +166,7 @@ namespace BelraVio.Tests
                 Assert.Equal("Reyes-Lind", (string)remote["lastName"]);
                 Assert.Equal("555-0199", (string)remote["mobilePhone"]);
                 Assert.Equal("Reyes-Lind", LocalCustomer("omar.reyes@mail.example").LastName);
-                var contact = Contact(local.EntryId);
+                var contact = _addIn.OutlookItem<OutlookInterop.ContactItem>(local.EntryId);
                 Assert.Equal("Reyes-Lind", contact.LastName);
                 Assert.Equal("555-0199", contact.MobileTelephoneNumber);
             }

@@ -25,12 +25,6 @@ namespace BelraVio.Tests
             Listening();
         }
 
-        /// <summary>The service's records of a resource.</summary>
-        internal static JObject[] ServiceItems(AddIn addIn, string resource)
-        {
-            lock (addIn.Service.Store) return addIn.Service.Store.Query(resource, new JObject()).ToArray();
-        }
-
         /// <summary>
         /// Waits until the add-in listens to Outlook again: its own writes (a sync's) hold the
         /// item events back for a second after they end.
@@ -43,17 +37,12 @@ namespace BelraVio.Tests
         /// <summary>An appointment booked at the service and brought into Outlook by a sync, for a test to change.</summary>
         internal static AppointmentItem Booked(AddIn addIn, DateTime start, int customerId)
         {
-            var created = Api.Services.Appointments.Add(new AppointmentRecurrentDto
-            {
-                ClientId = 1, ClientMasterId = 100, EmployeeId = 11, CustomerId = customerId, RoomId = 1, NumberInGroup = 1,
-                StartTimestamp = start.ToApiDateTimeString(), EndTimestamp = start.AddMinutes(30).ToApiDateTimeString(),
-                Services = new[] { new ServiceWrapperDto { id = 2 } }, CustomerNotes = ""
-            }).ResponseObject;
+            var id = addIn.BookedAtService(customerId, 2, start, 30);
             SyncApp.InitSyncProcessManually();
             AddIn.WaitForSync();
             Listening();
-            var outlookId = Db.Tables.TrackedAppointments.GetAppts(created.Id).Single().OutlookId;
-            return addIn.Host.Outlook.Calendar.Contents.Cast<AppointmentItem>().Single(x => x.EntryID == outlookId);
+            var outlookId = Db.Tables.TrackedAppointments.GetAppts(id).Single().OutlookId;
+            return addIn.OutlookItem<AppointmentItem>(outlookId);
         }
 
         [Fact]
@@ -66,7 +55,7 @@ namespace BelraVio.Tests
             item.Save();
 
             // SyncNativeAppointments is on and the item is Busy: it is sent as a reserve and tracked.
-            var reserve = ServiceItems(_addIn, "reserves").SingleOrDefault(r => ((string)r["description"] ?? "").Contains("Dentist"));
+            var reserve = _addIn.ServiceItems("reserves").SingleOrDefault(r => ((string)r["description"] ?? "").Contains("Dentist"));
             Assert.NotNull(reserve);
             Assert.Equal(item.Start.ToString("yyyy-MM-dd HH:mm:ss"), (string)reserve["startTimestamp"]);
             Assert.Equal((int)reserve["id"], DbNapts.Tables.TrackedNapts.GetItem(item.EntryID).ApiId);
@@ -91,7 +80,7 @@ namespace BelraVio.Tests
             contact.MobileTelephoneNumber = "555-0199";
             contact.Save();
 
-            var customer = ServiceItems(_addIn, "customers").Single(c => (int)c["id"] == created.ResponseObject.Id)["customerDetails"];
+            var customer = _addIn.ServiceItems("customers").Single(c => (int)c["id"] == created.ResponseObject.Id)["customerDetails"];
             Assert.Equal("Lindqvist", (string)customer["lastName"]);
             Assert.Equal("555-0199", (string)customer["mobilePhone"]);
         }
@@ -105,7 +94,7 @@ namespace BelraVio.Tests
             item.Save();
 
             var id = Db.Tables.TrackedAppointments.GetAppts(item.EntryID).Single().ApiId;
-            var appointment = ServiceItems(_addIn, "appointments").Single(a => (int)a["id"] == id);
+            var appointment = _addIn.ServiceItems("appointments").Single(a => (int)a["id"] == id);
             Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)appointment["startTimestamp"]);
             Assert.Equal(start.AddMinutes(30).ToString("yyyy-MM-dd HH:mm:ss"), (string)appointment["endTimestamp"]);
         }
@@ -118,7 +107,7 @@ namespace BelraVio.Tests
 
             item.Delete();
 
-            Assert.DoesNotContain(ServiceItems(_addIn, "appointments"), a => (int)a["id"] == id);
+            Assert.DoesNotContain(_addIn.ServiceItems("appointments"), a => (int)a["id"] == id);
             Assert.False(Db.Tables.TrackedAppointments.Exist(id));
         }
 
@@ -144,7 +133,7 @@ namespace BelraVio.Tests
 
                 Assert.Equal(start, item.Start);
                 Assert.Equal(start.AddMinutes(30), item.End);
-                var reserve = ServiceItems(_addIn, "reserves").Single(r => (int)r["id"] == 402);
+                var reserve = _addIn.ServiceItems("reserves").Single(r => (int)r["id"] == 402);
                 Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)reserve["startTimestamp"]);
             }
             finally

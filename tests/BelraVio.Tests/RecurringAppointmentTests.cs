@@ -41,17 +41,6 @@ namespace BelraVio.Tests
             return id;
         }
 
-        private OutlookInterop.AppointmentItem Item(string entryId)
-        {
-            return _addIn.Host.Outlook.Calendar.Contents.OfType<OutlookInterop.AppointmentItem>().Single(a => a.EntryID == entryId);
-        }
-
-        private static ModifyAppointment Open()
-        {
-            AddIn.Wait(() => Application.OpenForms.OfType<ModifyAppointment>().Any(f => f.Visible), 10);
-            return Application.OpenForms.OfType<ModifyAppointment>().LastOrDefault(f => f.Visible);
-        }
-
         [Fact]
         public void A_series_made_at_the_service_lands_in_Outlook_as_one_recurring_item_with_its_pattern()
         {
@@ -64,7 +53,7 @@ namespace BelraVio.Tests
             var occurrences = _addIn.Service.Store.Query("appointments", new JObject()).Where(a => (int)a["recurringId"] == id).Select(a => (int)a["id"]);
             Assert.Equal(4, occurrences.Count());
             Assert.Equal(occurrences.OrderBy(x => x), Db.Tables.TrackedAppointments.GetAll(id).Select(t => t.ApiId).OrderBy(x => x));
-            var olk = Item(master.EntryId);
+            var olk = _addIn.OutlookItem<OutlookInterop.AppointmentItem>(master.EntryId);
             Assert.True(olk.IsRecurring);
             Assert.Equal("Styling chair 1 | Sofia Rossi- Women's haircut", olk.Subject);
             var pattern = olk.GetRecurrencePattern();
@@ -88,14 +77,14 @@ namespace BelraVio.Tests
             var first = DateTime.Today.AddDays(23).AddHours(14);
             var day = first.AddDays(7);
             var id = CreateWeeklySeries(first, 201, first.DayOfWeek.ToString().Substring(0, 2).ToUpper());
-            var olk = Item(Db.Tables.RaptMaster.GetItem(id).EntryId);
+            var olk = _addIn.OutlookItem<OutlookInterop.AppointmentItem>(Db.Tables.RaptMaster.GetItem(id).EntryId);
             using (var dialogs = new Dialogs())
             {
                 // One occurrence: its day, service and time, then moved an hour later with a note.
                 _addIn.Host.Outlook.Explorer.Select(olk.GetRecurrencePattern().GetOccurrence(day));
                 Assert.True((bool)_addIn.Host.Invoke("IsRecurringMenuVisible", "OpenOccurrence"));
                 _addIn.Host.Invoke("OnOpenOcurrence", "OpenOccurrence");
-                var view = Open();
+                var view = AddIn.Opened<ModifyAppointment>();
                 Assert.True(view != null, string.Join(" | ", dialogs.Texts));
                 Assert.Equal(day.Date, Ui.Field<DateTimePicker>(view, "dpDate").Value.Date);
                 Assert.Equal(1, Ui.Field<ComboBox>(view, "cbServices").SelectedValue);
@@ -112,7 +101,7 @@ namespace BelraVio.Tests
 
                 // The series: its first day, end and weekly pattern, then a note for all of it.
                 _addIn.Host.Invoke("OnOpenSeries", "OpenSeries");
-                view = Open();
+                view = AddIn.Opened<ModifyAppointment>();
                 Assert.True(view != null, string.Join(" | ", dialogs.Texts));
                 Assert.Equal(first.Date, Ui.Field<DateTimePicker>(view, "dpDate").Value.Date);
                 Assert.Equal(first.AddDays(21).Date, Ui.Field<DateTimePicker>(view, "dtEndDate").Value.Date);
@@ -130,7 +119,7 @@ namespace BelraVio.Tests
 
                 // Opened again, the series still ends where it did.
                 _addIn.Host.Invoke("OnOpenSeries", "OpenSeries");
-                view = Open();
+                view = AddIn.Opened<ModifyAppointment>();
                 Assert.Equal(first.AddDays(21).Date, Ui.Field<DateTimePicker>(view, "dtEndDate").Value.Date);
                 view.Close();
             }

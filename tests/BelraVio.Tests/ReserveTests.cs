@@ -22,17 +22,11 @@ namespace BelraVio.Tests
             _addIn = addIn;
         }
 
-        private static ModifyReserve Open()
-        {
-            AddIn.Wait(() => Application.OpenForms.OfType<ModifyReserve>().Any(f => f.Visible), 10);
-            return Application.OpenForms.OfType<ModifyReserve>().LastOrDefault(f => f.Visible);
-        }
-
         /// <summary>The ribbon's Create Reserve, then the day picked and its free times looked up.</summary>
         private ModifyReserve OpenCreate(DateTime day)
         {
             _addIn.Host.Invoke("OnCreateReserve", "CreateReserve");
-            var view = Open();
+            var view = AddIn.Opened<ModifyReserve>();
             Assert.NotNull(view);
             Ui.Field<DateTimePicker>(view, "dtStartDate").Value = day;
             Ui.Click(view, "btnFindAvailableTimes");
@@ -56,11 +50,6 @@ namespace BelraVio.Tests
             var shown = dialogs.Texts.Count;
             Ui.Click(view, "btnSaveAppointment");
             AddIn.Wait(() => view.IsDisposed || dialogs.Texts.Count > shown, 20);
-        }
-
-        private JObject[] Service(string resource, Func<JObject, bool> where)
-        {
-            return _addIn.Service.Store.Query(resource, new JObject()).Where(where).ToArray();
         }
 
         private static string At(DateTime day, int hour, int minute = 0)
@@ -95,7 +84,7 @@ namespace BelraVio.Tests
                 Save(view, dialogs);
 
                 Assert.Contains("Successfully created Reserve", dialogs.Texts.Last());
-                var saved = Service("reserves", r => (string)r["description"] == "Staff training").Single();
+                var saved = _addIn.ServiceItems("reserves").Where(r => (string)r["description"] == "Staff training").Single();
                 Assert.Equal(At(day, 10), (string)saved["startTimestamp"]);
                 Assert.Equal(At(day, 11), (string)saved["endTimestamp"]);
                 var tracked = Db.Tables.TrackedAppointments.GetItem((int)saved["id"]);
@@ -120,9 +109,9 @@ namespace BelraVio.Tests
                 Save(view, dialogs);
 
                 Assert.Contains("Successfully created Recurring Reserve", dialogs.Texts.Last());
-                var series = Service("recurringreserves", r => (string)r["reason"] == "Weekly inventory").Single();
+                var series = _addIn.ServiceItems("recurringreserves").Where(r => (string)r["reason"] == "Weekly inventory").Single();
                 Assert.Equal("week", (string)series["recurOn"]);
-                var occurrences = Service("reserves", r => (int)r["recurringId"] == (int)series["id"]);
+                var occurrences = _addIn.ServiceItems("reserves").Where(r => (int)r["recurringId"] == (int)series["id"]);
                 // Weekly from its first day until a month later, as the view proposes.
                 Assert.Equal(Enumerable.Range(0, 5).Select(w => At(day.AddDays(7 * w), 11)), occurrences.Select(o => (string)o["startTimestamp"]));
 
@@ -159,7 +148,7 @@ namespace BelraVio.Tests
                 _addIn.Host.Outlook.Explorer.Select(olk.GetRecurrencePattern().GetOccurrence(day.AddHours(15)));
                 Assert.True((bool)_addIn.Host.Invoke("IsRecurringMenuVisible", "OpenOccurrence"));
                 _addIn.Host.Invoke("OnOpenOcurrence", "OpenOccurrence");
-                var view = Open();
+                var view = AddIn.Opened<ModifyReserve>();
                 Assert.Equal("Modify reserve occurrence", Ui.Field<Control>(view, "lbReserveType").Text);
                 Assert.Equal(day, Ui.Field<DateTimePicker>(view, "dtStartDate").Value.Date);
                 Assert.Equal("Cleaning", Ui.Field<MetroUITextBox>(view, "txReason").CustomText);
@@ -167,7 +156,7 @@ namespace BelraVio.Tests
                 Fill(view, null, "04:30 PM", "Deep cleaning");
                 Save(view, dialogs);
                 Assert.Contains("Successfully modified Reserve", dialogs.Texts.Last());
-                var occurrence = Service("reserves", r => (int)r["recurringId"] == recurringId && (string)r["startTimestamp"] == At(day, 15)).Single();
+                var occurrence = _addIn.ServiceItems("reserves").Where(r => (int)r["recurringId"] == recurringId && (string)r["startTimestamp"] == At(day, 15)).Single();
                 Assert.Equal(At(day, 16, 30), (string)occurrence["endTimestamp"]);
                 Assert.Equal("Deep cleaning", (string)occurrence["description"]);
                 var changed = olk.GetRecurrencePattern().GetOccurrence(day.AddHours(15));
@@ -176,7 +165,7 @@ namespace BelraVio.Tests
 
                 // The series: its first day, end and pattern, then a new reason for all of it.
                 _addIn.Host.Invoke("OnOpenSeries", "OpenSeries");
-                view = Open();
+                view = AddIn.Opened<ModifyReserve>();
                 Assert.Equal("Modify reserve series", Ui.Field<Control>(view, "lbReserveType").Text);
                 Assert.Equal(first, Ui.Field<DateTimePicker>(view, "dtStartDate").Value.Date);
                 Assert.Equal(first.AddMonths(1), Ui.Field<DateTimePicker>(view, "dtEndDate").Value.Date);
@@ -184,7 +173,7 @@ namespace BelraVio.Tests
                 Fill(view, "03:00 PM", "04:00 PM", "Window cleaning");
                 Save(view, dialogs);
                 Assert.Contains("Successfully modified Recurring Reserve", dialogs.Texts.Last());
-                var series = Service("recurringreserves", r => (int)r["id"] == recurringId).Single();
+                var series = _addIn.ServiceItems("recurringreserves").Where(r => (int)r["id"] == recurringId).Single();
                 Assert.Equal("Window cleaning", (string)series["reason"]);
                 Assert.Equal(1, (int)series["clientId"]);
                 Assert.Equal("Window cleaning", olk.Subject);
@@ -202,7 +191,7 @@ namespace BelraVio.Tests
                 Assert.Equal("No Available Slots", Ui.Field<ComboBox>(view, "cbTimeFrom").Text);
                 Save(view, dialogs);
                 Assert.Contains("Please select a valid Time Slot", dialogs.Texts.Last());
-                Assert.Empty(Service("reserves", r => ((string)r["startTimestamp"]).StartsWith(At(DateTime.Today.AddDays(-1), 0).Substring(0, 10))));
+                Assert.Empty(_addIn.ServiceItems("reserves").Where(r => ((string)r["startTimestamp"]).StartsWith(At(DateTime.Today.AddDays(-1), 0).Substring(0, 10))));
                 view.Close();
             }
         }
@@ -222,7 +211,7 @@ namespace BelraVio.Tests
                 Assert.False(view.IsDisposed);
                 Assert.Contains("Start date must be earlier than end date for recurring reserves", dialogs.Texts.Last());
                 Assert.True(Ui.Field<Control>(view, "btnSaveAppointment").Enabled);
-                Assert.Empty(Service("recurringreserves", r => (string)r["reason"] == "One day only"));
+                Assert.Empty(_addIn.ServiceItems("recurringreserves").Where(r => (string)r["reason"] == "One day only"));
                 view.Close();
             }
         }
@@ -250,7 +239,7 @@ namespace BelraVio.Tests
                 var item = _addIn.Host.Outlook.Calendar.Contents.OfType<OutlookInterop.AppointmentItem>().Single(a => a.Subject == "Offline block");
                 Assert.Equal(day.AddHours(14), item.Start);
                 Assert.Contains(Db.Tables.UnSyncItems.GetAll(), x => x.OutlookId == item.EntryID && x.Type == ActionTypes.NewReserve);
-                Assert.Empty(Service("reserves", r => (string)r["description"] == "Offline block"));
+                Assert.Empty(_addIn.ServiceItems("reserves").Where(r => (string)r["description"] == "Offline block"));
             }
         }
     }

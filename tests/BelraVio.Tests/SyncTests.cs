@@ -50,14 +50,7 @@ namespace BelraVio.Tests
         public void An_appointment_made_at_the_service_reaches_Outlook_on_a_manual_sync_from_the_sync_view()
         {
             var start = DateTime.Today.AddDays(4).AddHours(15);
-            int id;
-            lock (_addIn.Service.Store)
-                id = (int)_addIn.Service.Store.Create("appointments", JObject.FromObject(new
-                {
-                    clientId = 1, clientMasterId = 100, employeeId = 11, customerId = 202, roomId = 1, services = new[] { 2 },
-                    startTimestamp = start.ToApiDateTimeString(), endTimestamp = start.AddMinutes(30).ToApiDateTimeString(),
-                    statusId = 1, numberInGroup = 1, customerNotes = "", employeeNotes = ""
-                }))["id"];
+            var id = _addIn.BookedAtService(202, 2, start, 30);
             Assert.False(Db.Tables.TrackedAppointments.Exist(id));
 
             _addIn.Host.Invoke("OnSyncProcessState", "SyncState");

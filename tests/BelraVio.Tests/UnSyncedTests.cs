@@ -55,7 +55,7 @@ namespace BelraVio.Tests
             // The sync's retry sends it now that the service is back.
             new UnSyncContext().UnSyncPool.Sync();
             Assert.DoesNotContain(Db.Tables.UnSyncItems.GetAll(), x => x.OutlookId == item.EntryID);
-            var appointment = OutlookEventTests.ServiceItems(_addIn, "appointments").Single(a => (int)a["id"] == id);
+            var appointment = _addIn.ServiceItems("appointments").Single(a => (int)a["id"] == id);
             Assert.Equal(start.ToString("yyyy-MM-dd HH:mm:ss"), (string)appointment["startTimestamp"]);
         }
     }
