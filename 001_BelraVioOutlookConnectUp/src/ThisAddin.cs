@@ -63,10 +63,14 @@ namespace BelraVio.OutlookConnectUp
 
             // The session configuration is loaded from the file a former start left; the update
             // check (which writes into it) decides whether the add-in may run
-            // (SessionState.AllowedToRun), as the ribbon's actions check it first; then the pending
-            // migrations are applied, the first sync runs and the sync timer keeps going.
+            // (SessionState.AllowedToRun), as the ribbon's actions check it first; a stored sign-in
+            // is restored as the settings view signs in (calendar name, room sharing, appointment
+            // method); then the pending migrations are applied, the first sync runs and the sync
+            // timer keeps going.
             Session.SessionState.LoadAppConfiguration();
             Session.SessionState.CheckForUpdates();
+            if (!string.IsNullOrEmpty(Session.SessionState.AppConfig.UserName))
+                new Contexts.AppContext().Authentication.CheckAuthentication();
             SyncApp.InitSyncProcessManually();
             SyncApp.StartKeepTokenAlive();
         }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.Contexts;
@@ -53,6 +54,38 @@ namespace BelraVio.Tests
             var file = File.ReadAllText(Path.Combine(_addIn.Profile.Folder, "aplus.config"));
             Assert.DoesNotContain(AddIn.User, file);
             Assert.DoesNotContain(AddIn.Password, file);
+        }
+
+        [Fact]
+        public void A_restarted_add_in_is_signed_in_with_the_stored_credentials()
+        {
+            // Outlook closes: the add-in stops, its item event handlers go with it, and the next
+            // process starts with no session and no add-in globals.
+            _addIn.Host.AddIn.OnShutdown();
+            const BindingFlags hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+            foreach (var folder in new[] { _addIn.Host.Outlook.Calendar, _addIn.Host.Outlook.Contacts })
+            {
+                ((System.Collections.IList)typeof(Outlook.StandIn.OutlookFolder).GetField("_listeners", hidden).GetValue(folder)).Clear();
+                typeof(Outlook.StandIn.OutlookFolder).GetField("BeforeItemMove", hidden).SetValue(folder, null);
+            }
+            var globals = typeof(BelraVio.OutlookConnectUp.ThisAddin).Assembly.GetType("BelraVio.OutlookConnectUp.Globals");
+            globals.GetField("_factory", hidden).SetValue(null, null);
+            globals.GetField("_ThisAddin", hidden).SetValue(null, null);
+            SessionState.SetAuthenticationStatus(AuthenticationStatus.NotAuthenticated);
+            SessionState.CalendarName = null;
+            SessionState.RoomSharing = null;
+
+            _addIn.Host.Start();
+            AddIn.WaitForSync();
+
+            Assert.Equal(AuthenticationStatus.Authenticated, SessionState.AuthenticationState);
+            Assert.Equal("Calendar", SessionState.CalendarName);
+            Assert.NotNull(SessionState.RoomSharing);
+            // The ribbon's New Appointment opens the booking's customer search, not the sign-in.
+            _addIn.Host.Invoke("OnNewApointment", "NewAppointment");
+            var search = AddIn.Opened<BelraVio.OutlookConnectUp.Views.Search>();
+            Assert.NotNull(search);
+            search.Dispose();
         }
 
         [Fact]
