@@ -6,6 +6,7 @@ using BelraVio.OutlookConnectUp.Common.Enums;
 using BelraVio.OutlookConnectUp.CustomControls;
 using BelraVio.OutlookConnectUp.DbModel;
 using BelraVio.OutlookConnectUp.DbRepositories;
+using BelraVio.OutlookConnectUp.Dtos;
 using BelraVio.OutlookConnectUp.Extensions;
 using BelraVio.OutlookConnectUp.Infraestructure.AppMessages;
 using BelraVio.OutlookConnectUp.SyncWorker;
@@ -145,6 +146,34 @@ namespace BelraVio.Tests
                 Assert.NotNull(item);
                 Assert.Equal(at, item.Start);
                 Assert.Equal(at.AddMinutes(45), item.End);
+            }
+        }
+
+        [Fact]
+        public void New_appointment_with_a_checked_add_on_books_both_services_in_a_room_offering_it()
+        {
+            const int ScalpMassage = 7;
+            var at = DateTime.Today.AddDays(9).AddHours(10);
+            using (var dialogs = new Dialogs())
+            {
+                var services = OpenServices("Fischer", at, dialogs);
+                Ui.Field<ComboBox>(services, "cbServices").SelectedValue = WomensHaircut;
+                var addons = Ui.Field<CheckedListBox>(services, "clbServicesAddons");
+                var index = addons.Items.Cast<ServiceWrapperDto>().ToList().FindIndex(a => a.id == ScalpMassage);
+                Assert.True(index >= 0, "Scalp massage is not offered with the haircut");
+                addons.SetItemChecked(index, true);
+                addons.SelectedIndex = index;
+                Ui.Click(services, "btnFindAvailableTimes");
+                var times = AddIn.Opened<BN2SelectTime>();
+                Assert.True(times != null, string.Join(" | ", dialogs.Texts));
+                PickSlot(Ui.Field<ListBox>(times, "lbTimeSlots"), at.TimeOfDay);
+                Ui.Click(times, "btnBook");
+
+                Assert.True(AddIn.Wait(() => services.IsDisposed), string.Join(" | ", dialogs.Texts));
+                var booked = Api.Services.Appointments.GetApiAppt(Tracked(Laura, at).ApiId).ResponseObject;
+                Assert.Equal(new[] { WomensHaircut, ScalpMassage }, booked.Services);
+                Assert.Equal(1, booked.RoomId);
+                Assert.Equal(at.AddMinutes(55), booked.EndTimestamp.ToDateTime());
             }
         }
 

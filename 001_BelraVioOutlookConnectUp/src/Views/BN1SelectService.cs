@@ -323,7 +323,7 @@ namespace BelraVio.OutlookConnectUp.Views
                         return;
                     }
 
-                    foreach (int addon in temp.serviceDetails.assignedServiceIds)
+                    foreach (int addon in temp.serviceDetails.assignedServiceIds.Select(Convert.ToInt32))
                     {
                         try
                         {
