@@ -143,9 +143,12 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse
             {
                 ResponseStatusId = 0;  //  success
             }
+            else
+            {
+                ResponseStatusId = (int)apiResponse.StatusCode;
+            }
 
-            // Any other description keeps the status from an earlier call. A fresh handler starts
-            // at 0, so it still returns the object.
+            // Any other description sets the HTTP status code, so no object is returned.
             if (ResponseStatusId != 0) return null;
 
             return ResponseObject;
@@ -175,6 +178,10 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse
             if (apiResponse.StatusDescription == "OK")
             {
                 ResponseStatusId = 0;  //  success
+            }
+            else
+            {
+                ResponseStatusId = (int)apiResponse.StatusCode;
             }
 
             if (ResponseStatusId != 0) return null;
@@ -350,6 +357,10 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse
             if (apiResponse.StatusDescription == "OK")
             {
                 ResponseStatusId = 0;  //  success
+            }
+            else
+            {
+                ResponseStatusId = (int)apiResponse.StatusCode;
             }
 
             if (ResponseStatusId != 0) return null;
