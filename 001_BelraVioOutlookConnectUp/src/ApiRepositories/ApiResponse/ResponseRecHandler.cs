@@ -29,11 +29,11 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse
             // Parses as the class type T. The method type T1 is not used.
             ResponseRecObject = apiResponse.Content.GetObjectFromJson<T>();
             ResponseRecMessage = "";
-            // The status is forced to 1, so a parsed reply always returns null. Only an empty
-            // reply returns the handler.
+            // The status is forced to 1, and a parsed reply returns the handler just as an
+            // empty reply does.
             ResponseRecStatusId = 1;
 
-            return ResponseRecStatusId != 0 ? null : this;
+            return this;
         }
 
         /// <summary>
