@@ -182,6 +182,7 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
 
                 config.CurrentToken = response.details.token;
                 config.TokenCreatedTimeStamp = response.details.expireTimestamp;
+                ConfigContext.SaveConfiguration(config);
             }
             catch (Exception exception)
             {
