@@ -87,9 +87,9 @@ namespace BelraVio.OutlookConnectUp.ApiRepositories
             catch (Exception e)
             {
                 ErrorLog.LogTheError(e);
-                // On an exception the caller gets back the unsaved block with an empty error, so
-                // an Id still unset after the call is the only sign that the add failed.
-                return Tuple.Create<NativeAppointmentsDto, string>(osAppt, "");
+                // On an exception the caller gets back no block and the exception message as the
+                // error, the same shape as a server failure.
+                return new Tuple<NativeAppointmentsDto, string>(null, e.Message);
             }
         }
 
