@@ -108,10 +108,11 @@ namespace BelraVio.OutlookConnectUp.Controllers
             {
                 var appointmentFieldSet = Api.Services.Appointments.GetAppointmentFieldSet();
 
+                if (appointmentFieldSet == null) return;
+
                 Db.Tables.TrackedAppointmentFieldSet.removeAll();
 
-
-                if (appointmentFieldSet == null || !appointmentFieldSet.Any())  return;
+                if (!appointmentFieldSet.Any())  return;
 
                 foreach (var f in appointmentFieldSet)
                 {
@@ -860,8 +861,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 else
                 {
-                    // An empty pull removes every local candidate from the calendar, including
-                    // after an incremental pull that simply found no changes.
+                    // An empty pull removes every local candidate from the calendar.
                     if (!apiIds.Any())            
                     {
                         foreach (var ap in localAppts)
@@ -939,11 +939,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
             {                                                  
                 var serverResponse = Api.Services.Appointments.Update(osAppt);
 
-                osAppt.WhenUpdated = serverResponse.ResponseObject.WhenUpdated; 
-
-
                 if (serverResponse.ResponseObject != null)
                 {
+                    osAppt.WhenUpdated = serverResponse.ResponseObject.WhenUpdated; 
+
                     // The Outlook item is changed only after the service accepts the edit, so
                     // Outlook never shows a change the service refused.
                     var receivedAppoitntment = Outlook.Services.Appointments.Update(olkAppt, osAppt);
