@@ -208,7 +208,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedEmployees.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiEmployees.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedEmployees.RemoveRange(appointmentsToRemove);
@@ -253,7 +253,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerLeadTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiCustomerLeadType.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedCustomerLeadTypes.RemoveRange(appointmentsToRemove);
@@ -295,7 +295,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedClientPaymentTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiClientPaymentTypes.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedClientPaymentTypes.RemoveRange(appointmentsToRemove);
@@ -337,7 +337,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiCustomerTypes.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedCustomerTypes.RemoveRange(appointmentsToRemove);
@@ -379,7 +379,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerStatus.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiReserves.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedCustomerStatus.RemoveRange(appointmentsToRemove);
@@ -422,7 +422,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerFields.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = customerFieldsDtos.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = recentApiIds.Where(x => !localIds.Contains(x)).ToList();
+                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
                 if (appointmentsToRemove.Any())
                 {
                     Db.Tables.TrackedCustomerFields.RemoveRange(appointmentsToRemove);
@@ -823,6 +823,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
                         DateCreated = DateTime.Now
                     };
 
+                    customer.Synced = false;
                     var saveResult = Db.Tables.TrackedCustomers.UpdateCustomer(customer.ToTrackedCustomer(trackedCustomer.Id), false);
                     // The action is queued only when the local row was saved. The caller still
                     // gets a success reply that carries the service's error message.
@@ -833,14 +834,17 @@ namespace BelraVio.OutlookConnectUp.Controllers
                         confirmation.ResponseMessage = updateResponse.ResponseMessage;
                         return confirmation;
                     }
+
+                    return ResponseHandlerHelpers.ReturnErrorResponse<CustomerDetailsDto>(AppMessages.FailMessages.Customers.CouldNotSaveCustomerToDb, AppCodes.FailCodes.Customers.CouldNotSaveCustomerToDb);
                 }
             }
             catch (Exception e)
             {
                 ErrorLog.LogTheError(e);
+                return ResponseHandlerHelpers.ReturnErrorResponse<CustomerDetailsDto>(AppMessages.FailMessages.Customers.CouldNotSaveCustomer, AppCodes.FailCodes.Customers.CouldNotSaveCustomer);
             }
 
-            // Reached after a local save error or an exception. The reply is still a truthy empty
+            // Reached after a successful update. The reply is a truthy empty
             // one.
             return ResponseHandlerHelpers.ReturnTruthyEmptyResponse<CustomerDetailsDto, CustomerDetailsDto>();
         }
