@@ -126,10 +126,9 @@ namespace BelraVio.OutlookConnectUp.Controllers
                         {
                             if (nativeAppointment != null)
                             {
-                                // Only the first item found in the entry's time window decides
-                                // whether the subject is masked, and the list is assumed to be
-                                // non-empty.
-                                if (mockAppointments[0].Sensitivity == OlSensitivity.olPrivate)
+                                // The entry's own sensitivity decides whether the subject is
+                                // masked.
+                                if (nativeAppointment.IsPrivate)
                                 {
                                     nativeAppointment.Description = "Outlook: Reserved";
 
@@ -160,7 +159,7 @@ namespace BelraVio.OutlookConnectUp.Controllers
                             // The service gets the masked text, but the local row keeps the real
                             // Outlook subject, so it can be restored when changes are written
                             // back.
-                            if (mockAppointments[0].Sensitivity == OlSensitivity.olPrivate)
+                            if (nativeAppointment.IsPrivate)
                             {
                                 dbNapt.SubjectReason = n.Subject;
                             }
@@ -859,13 +858,9 @@ namespace BelraVio.OutlookConnectUp.Controllers
                     allNaptsIds.AddRange(dbNapts.Select(x => x.OutlookId).ToList());
 
 
-                // When no store has any ids, response stays empty. On a first pass this adds
-                // nothing.
-                if (allNaptsIds.Any())
-                {
-                    string[] dbApptsId = allNaptsIds.Select(x => x).ToArray();
-                    response.AddRange(olkNapts.Where(x => !dbApptsId.Contains(x.EntryId)));
-                }
+                // When no store has any ids, every Outlook item is new.
+                string[] dbApptsId = allNaptsIds.Select(x => x).ToArray();
+                response.AddRange(olkNapts.Where(x => !dbApptsId.Contains(x.EntryId)));
 
                 foreach (var item in response)
                 {
@@ -1080,12 +1075,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 var allOccurrences = allAppts.Where(x => x.EntryId == olkMockAppointment.EntryId);
                 IList<MockAppointmentItem> olkOccurrences = allOccurrences as IList<MockAppointmentItem> ?? allOccurrences.ToList();
                 if (!olkOccurrences.Any()) return;
-                for (int i = 0; i < olkOccurrences.Count; i++)
+                for (int i = 0; i < olkOccurrences.Count && i < dbOccurrences.Count; i++)
                 {
                     // Occurrences are paired by position with the tracked rows, so both lists must
-                    // be in the same order. If Outlook returns more occurrences than there are
-                    // tracked rows, this index goes past the end and the whole update ends in the
-                    // catch.
+                    // be in the same order. Only positions present in both lists are paired.
                     var dbItem = dbOccurrences[i];
                     var olkItem = olkOccurrences[i];
                     var hasChanged = dbItem.HasChanged(olkItem);
