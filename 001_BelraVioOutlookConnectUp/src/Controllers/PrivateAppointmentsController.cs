@@ -359,8 +359,17 @@ namespace BelraVio.OutlookConnectUp.Controllers
             if (result.ResponseObject)
             {
                 var reserve = Api.Services.Reserves.Add(item, AppointmentsInternalTypeIds.RegularReserve);
-                _context.Appointments.AddUpdateAppointmetToDb(reserve.ResponseObject, olkAppt,
-                    TrackAppointmentTypes.Reserve);
+                if (reserve.ResponseObject != null)
+                {
+                    _context.Appointments.AddUpdateAppointmetToDb(reserve.ResponseObject, olkAppt,
+                        TrackAppointmentTypes.Reserve);
+                }
+                else
+                {
+                    _context.Appointments.AddUpdateAppointmetToDb(item, olkAppt, TrackAppointmentTypes.Reserve);
+                    _unSyncContext.UnSyncAppointments.Add(olkAppt, item, ActionTypes.NewPrivateAppointment,
+                        TrackAppointmentTypes.Reserve, reserve, true);
+                }
             }
             else
             {
