@@ -196,8 +196,12 @@ namespace BelraVio.OutlookConnectUp.Controllers {
 					}
 				} else {
 					// If the tracked entry no longer exists in the calendar, it is recreated
-					// through Add instead of being edited.
-					Add(apItem);
+					// in the calendar instead of being edited.
+					var recreatedItem = Services.Reserves.Add(apItem);
+					if (recreatedItem != null) {
+						_context.Appointments.AddUpdateAppointmetToDb(apItem, recreatedItem, TrackAppointmentTypes.Reserve);
+						recreatedItem.ShutDownAllInstances();
+					}
 				}
 			}
 		}
@@ -341,8 +345,8 @@ namespace BelraVio.OutlookConnectUp.Controllers {
 						_unSyncContext.UnSyncAppointments.Add(ap, osAppt, ActionTypes.UpdateReserve, TrackAppointmentTypes.Reserve, partialResult);
 						if (trackedAppointmetExist) {
 							// The existing tracking row is refreshed by entry id with the
-							// appointment tracking type.
-							_context.Appointments.AddUpdateAppointmetToDb(osAppt, blockedEntryId, TrackAppointmentTypes.Appointment);
+							// reserve tracking type.
+							_context.Appointments.AddUpdateAppointmetToDb(osAppt, blockedEntryId, TrackAppointmentTypes.Reserve);
 						}
 						return ResponseHandlerHelpers.ReturnTruthyEmptyResponse<AppointmentRecurrentDto,AppointmentRecurrentDto>();
 					}
