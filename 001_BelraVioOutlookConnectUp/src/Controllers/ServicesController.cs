@@ -82,6 +82,8 @@ namespace BelraVio.OutlookConnectUp.Controllers
             catch (Exception ex)
             {
                 SessionState.ClearServices();
+                SessionState.ClearServicesAddons();
+                AddServicesOffline();
                 SessionState.SetServicesState(SyncResourcesStates.Offline);
                 ErrorLog.LogTheError(ex);
             }
