@@ -121,7 +121,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                     foreach (var item in unTrackIds)
                     {
                         var sql = string.Format("DELETE FROM {0} WHERE Id = @Id", TableName);
-                        Db.Execute(sql, new { Id = item });
+                        Db.Execute(sql, new { Id = item }, transaction);
                     }
 
                     // Commits only after every delete succeeds; on an exception the transaction is
@@ -129,13 +129,16 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                     transaction.Commit();
                 }
 
-                // Skipped when an exception is thrown, so the connection can be left open after an
-                // error.
-                Db.Close();
             }
             catch (Exception exception)
             {
                 ErrorLog.LogTheError(exception);
+            }
+            finally
+            {
+                // Runs even when an exception is thrown, so the connection is closed after an
+                // error.
+                Db.Close();
             }
         }
 
