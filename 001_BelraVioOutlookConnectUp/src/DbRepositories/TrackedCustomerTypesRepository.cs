@@ -106,7 +106,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                     foreach ( var id in unTrackIds )
                     {
                         string query =string.Format("DELETE FROM {0} WHERE Id = @Id",TableName);
-                        Db.Execute(query, new { Id = id });
+                        Db.Execute(query, new { Id = id }, transaction);
                     }
 
                     transaction.Commit();
