@@ -109,21 +109,26 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             {
                 // Explicit open keeps one connection for the transaction that spans all deletes.
                 Db.Open();
-                using (var transaction = Db.BeginTransaction())
+                try
                 {
-                    // Unknown Ids are skipped silently; the whole batch commits or none of it
-                    // does.
-                    foreach (var item in unTrackIds)
+                    using (var transaction = Db.BeginTransaction())
                     {
-                        var sql = string.Format("DELETE FROM {0} WHERE Id = @Id", TableName);
-                        Db.Execute(sql, new { Id = item });
+                        // Unknown Ids are skipped silently; the whole batch commits or none of it
+                        // does.
+                        foreach (var item in unTrackIds)
+                        {
+                            var sql = string.Format("DELETE FROM {0} WHERE Id = @Id", TableName);
+                            Db.Execute(sql, new { Id = item }, transaction);
+                        }
+
+                        transaction.Commit();
                     }
-
-                    transaction.Commit();
                 }
-
-                // Not reached after an exception, so the connection may stay open.
-                Db.Close();
+                finally
+                {
+                    // Runs even after an exception, so the connection is always closed.
+                    Db.Close();
+                }
             }
             catch (Exception exception)
             {
