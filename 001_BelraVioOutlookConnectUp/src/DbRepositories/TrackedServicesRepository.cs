@@ -18,7 +18,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
         {
             try
             {
-                string insertText =string.Format("INSERT INTO {0}(Id,ClientId,Title,Description,Type) VALUES (@Id,@ClientId,@Title,@Description,@TypeId)",TableName);
+                string insertText =string.Format("INSERT INTO {0}(Id,ClientId,Title,Description,TypeId) VALUES (@Id,@ClientId,@Title,@Description,@TypeId)",TableName);
 
                 int rows = Db.Execute(insertText, service);
 
@@ -115,7 +115,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
         {
                 try
                 {
-                    // Unlike Add, this writes Duration and TypeId, the column the getters and
+                    // Unlike Add, this also writes Duration; TypeId is the column the getters and
                     // clear methods filter on.
                     string insertText =string.Format("INSERT INTO {0}(Id,ClientId,Title,Description,Duration,TypeId) VALUES (@Id,@ClientId,@Title,@Description,@Duration,@TypeId)",TableName);
 
@@ -134,7 +134,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                         transaction.Commit();
 
                     }
-                    // Skipped if an insert throws, leaving the connection open.
+                    // Skipped if an insert throws; the catch then closes the connection.
                     Db.Close();
 
                     // Forces a collection after a large batch.
@@ -142,6 +142,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                 }
                 catch ( Exception exception )
                 {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
 
                 }
