@@ -65,9 +65,8 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
         {
             try
             {
-                // Matches only on RowTrack, so every queued action sharing that RowTrack is
-                // overwritten, whatever its type.
-                string query = string.Format("UPDATE {0} SET RowTrack =@RowTrack,ObjectType = @ObjectType,Description= @Description, ErrorDescription=@ErrorDescription,ActionType = @ActionType,DateCreated= @DateCreated WHERE RowTrack=@RowTrack",TableName);
+                // Matches on RowTrack, ObjectType and ActionType, the same key that Exist uses.
+                string query = string.Format("UPDATE {0} SET RowTrack =@RowTrack,ObjectType = @ObjectType,Description= @Description, ErrorDescription=@ErrorDescription,ActionType = @ActionType,DateCreated= @DateCreated WHERE RowTrack=@RowTrack AND ObjectType = @ObjectType AND ActionType= @ActionType",TableName);
 
                 int rows = Db.Execute(query, action);
 
