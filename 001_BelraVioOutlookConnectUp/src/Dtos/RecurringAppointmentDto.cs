@@ -65,7 +65,7 @@ namespace BelraVio.OutlookConnectUp.Dtos
                     {
                         list.Add(serviceWrapperDto.id);
                     }
-                    foreach (var serviceWrapperDto in AddonServices)
+                    foreach (var serviceWrapperDto in AddonServices ?? Enumerable.Empty<ServiceWrapperDto>())
                     {
                         list.Add(serviceWrapperDto.id);
                     }
@@ -88,7 +88,7 @@ namespace BelraVio.OutlookConnectUp.Dtos
                     {
                         list.Add(serviceWrapperDto.id);
                     }
-                    foreach (var serviceWrapperDto in AddonServices)
+                    foreach (var serviceWrapperDto in AddonServices ?? Enumerable.Empty<ServiceWrapperDto>())
                     {
                         list.Add(serviceWrapperDto.id);
                     }
