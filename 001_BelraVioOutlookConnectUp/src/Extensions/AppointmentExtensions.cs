@@ -270,6 +270,7 @@ namespace BelraVio.OutlookConnectUp.Extensions
                     });
             return new RaptDetail
             {
+                APId = rapt.Id,
                 ClientId = rapt.ClientId,
                 ClientMasterId = rapt.ClientMasterId,
                 CustomerId = rapt.CustomerId,
@@ -667,7 +668,7 @@ namespace BelraVio.OutlookConnectUp.Extensions
                 Services = services,
                 Start = item.StartTimestamp.ToDateTime(),
                 End = item.EndTimestamp.ToDateTime(),
-                RecurEnd = item.EndTimestamp.ToDateTime().ToApiDateString(),
+                RecurEnd = item.RecurEnd,
                 RecurAt = item.RecurAt,
                 RecurOn = item.RecurOn,
                 ClientId = item.ClientId,
