@@ -28,7 +28,8 @@ namespace BelraVio.OutlookConnectUp.Extensions
                 Id = napt.ApiId,
                 OutlookId = napt.OutlookId,
                 ClientMasterId = config.ClientMasterId,
-                EmployeeId = config.EmployeeId
+                EmployeeId = config.EmployeeId,
+                IsPrivate = napt.IsPrivate
             };
         }
 
