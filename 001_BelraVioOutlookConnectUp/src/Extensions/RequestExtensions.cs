@@ -29,11 +29,11 @@ namespace BelraVio.OutlookConnectUp.Extensions
                 EventLogger.Error(responsemessage,ex);
                 return responsemessage;
             }
-            if (responseObject == null) return AppEnviroment.ResponseFromAPNotReceived;
+            if (responseObject == null || responseObject.Details == null || responseObject.Details.Errors == null) return AppEnviroment.ResponseFromAPNotReceived;
 
             var errorMessage = new StringBuilder();
-            // Assumes Details and Errors are present. If either is missing from the reply, this
-            // throws NullReferenceException.
+            // Details and Errors are present at this point; a reply missing either gets the
+            // fixed "not received" message above.
             foreach (var e in responseObject.Details.Errors)
             {
                 errorMessage.Append((e + "\n"));
