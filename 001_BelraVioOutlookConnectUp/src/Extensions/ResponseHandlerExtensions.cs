@@ -76,7 +76,7 @@ namespace BelraVio.OutlookConnectUp.Extensions
         }
 
         /// <summary>
-        /// ResponseObject is true when the source object is null, the opposite of the mapping
+        /// ResponseObject is true when the source object is present, matching the mapping
         /// above.
         /// </summary>
         public static ResponseHandlerStructDto<bool> ToBooleanResponseHandlerDto<TR>(
@@ -84,7 +84,7 @@ namespace BelraVio.OutlookConnectUp.Extensions
         {
             return new ResponseHandlerStructDto<bool>
             {
-                ResponseObject = value.ResponseObject == null,
+                ResponseObject = value.ResponseObject != null,
                 ResponseMessage = value.ResponseMessage,
                 ResponseStatusId = value.ResponseStatusId
             };
