@@ -181,9 +181,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             // appointments that are already tracked.
             var olkEntryId = Db.Tables.TrackedAppointments.GetAppts(osAppt.Id).Select(a => a.OutlookId).First();
             var olkItem = GetItem(olkEntryId);
-            // Body is read before the null check on olkItem, so a missing Outlook item fails here
-            // rather than skipping the update.
-            var body = olkItem.Body;
+            // Body is read only when the Outlook item exists; a missing item skips the update below.
+            var body = olkItem != null ? olkItem.Body : string.Empty;
 
             string setServiceAddons = string.Empty, resultantService = string.Empty;
 
