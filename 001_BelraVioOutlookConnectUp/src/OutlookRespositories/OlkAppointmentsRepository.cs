@@ -120,11 +120,17 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                     : "";
 
                 // Event propagation is suspended around Save so the add-in's own Outlook item
-                // handlers do not react to this write; if Save throws, propagation is not
-                // re-enabled before the catch.
+                // handlers do not react to this write; propagation is re-enabled even if Save
+                // throws.
                 SessionState.PreventOutlookEventsPropagation();
-                olAppt.Save();
-                SessionState.AllowOutlookEventsPropagation();
+                try
+                {
+                    olAppt.Save();
+                }
+                finally
+                {
+                    SessionState.AllowOutlookEventsPropagation();
+                }
 
                 return olAppt;
             }
