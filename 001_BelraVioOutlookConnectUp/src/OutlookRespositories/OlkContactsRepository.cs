@@ -15,7 +15,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         {
             var contactList = Globals.ThisAddin.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
 
-            var result = contactList.Items.Cast<ContactItem>().ToList();
+            var result = contactList.Items.OfType<ContactItem>().ToList();
 
             return result;
         }
