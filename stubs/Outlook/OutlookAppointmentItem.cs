@@ -1,7 +1,8 @@
 // Stands in for Outlook's appointment items and their recurrence: a single appointment, the
 // master of a series with its RecurrencePattern (daily, weekly, monthly, Nth-weekday monthly,
 // yearly), the occurrences the pattern gives, and the exceptions (occurrences changed or
-// deleted) that saving or deleting an occurrence records on the master.
+// deleted) that saving or deleting an occurrence records on the master; Close can drop what was
+// not saved.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,8 @@ namespace Outlook.StandIn
         private readonly Dictionary<DateTime, OccurrenceException> _exceptions = new Dictionary<DateTime, OccurrenceException>();
         private readonly OutlookAppointmentItem _master;
         private readonly DateTime _originalStart;
+        private OutlookAppointmentItem _saved;
+        private Dictionary<DateTime, OccurrenceException> _savedExceptions;
 
         internal OutlookAppointmentItem(OutlookApplication application, OutlookFolder folder)
             : base(application, folder)
@@ -154,6 +157,15 @@ namespace Outlook.StandIn
             if (_master == null)
             {
                 base.Save();
+                lock (Application.SyncRoot)
+                {
+                    var saved = (OutlookAppointmentItem)MemberwiseClone();
+                    saved._saved = null;
+                    _saved = saved;
+                    _saved.Properties = Properties.Copy();
+                    _saved._pattern = _pattern?.Copy();
+                    _savedExceptions = new Dictionary<DateTime, OccurrenceException>(_exceptions);
+                }
                 return;
             }
             lock (Application.SyncRoot)
@@ -163,6 +175,36 @@ namespace Outlook.StandIn
                 _master._exceptions[_originalStart] = new OccurrenceException(false, values);
             }
             _master.Folder?.RaiseItemChange(_master);
+        }
+
+        /// <summary>
+        /// olSave saves. Otherwise a stored item goes back to how it was last saved, and an
+        /// occurrence, whose changes only Save records, is left as it was.
+        /// </summary>
+        public void Close(OlInspectorClose SaveMode)
+        {
+            if (SaveMode == OlInspectorClose.olSave)
+            {
+                Save();
+                return;
+            }
+            if (_master != null || _saved == null) return;
+            lock (Application.SyncRoot)
+            {
+                Subject = _saved.Subject;
+                Body = _saved.Body;
+                Categories = _saved.Categories;
+                RequiredAttendees = _saved.RequiredAttendees;
+                BusyStatus = _saved.BusyStatus;
+                Sensitivity = _saved.Sensitivity;
+                Properties = _saved.Properties.Copy();
+                _start = _saved._start;
+                _end = _saved._end;
+                _pattern = _saved._pattern?.Copy();
+                _exceptions.Clear();
+                foreach (var exception in _savedExceptions)
+                    _exceptions.Add(exception.Key, exception.Value);
+            }
         }
 
         /// <summary>
@@ -306,6 +348,11 @@ namespace Outlook.StandIn
             _interval = 1;
             _patternEndDate = NoEnd;
             RecurrenceType = OlRecurrenceType.olRecursWeekly;
+        }
+
+        internal OutlookRecurrencePattern Copy()
+        {
+            return (OutlookRecurrencePattern)MemberwiseClone();
         }
 
         /// <summary>Minutes from an occurrence's start to its end.</summary>

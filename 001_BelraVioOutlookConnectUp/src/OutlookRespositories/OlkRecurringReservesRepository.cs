@@ -179,10 +179,11 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                         var occurrence = recPattern.GetOccurrence(rapDet.StartTimestamp.ToDateTime());
 
                         occurrence.Subject = mockMaster.Subject;
-                        // Every occurrence gets the master's Start and End values, not times taken
-                        // from the service entry.
-                        occurrence.Start = mockMaster.Start;
-                        occurrence.End = mockMaster.End;
+                        // Every occurrence keeps its own date and gets the master's time of day and
+                        // duration, not times taken from the service entry.
+                        var occurrenceStart = occurrence.Start.Date + mockMaster.Start.TimeOfDay;
+                        occurrence.Start = occurrenceStart;
+                        occurrence.End = occurrenceStart + (mockMaster.End - mockMaster.Start);
 
                         // This expects the "APX" property that MatchReserves added. An occurrence
                         // without it fails here and is logged and skipped.
@@ -447,18 +448,14 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
                 ErrorLog.LogTheError(exception);
 
-                // The fallback saves whatever changes were applied before the failure. It returns
-                // a snapshot dated from the service, which can differ from the stored pattern.
+                // The fallback discards whatever changes were applied before the failure and
+                // returns null.
                 try
                 {
-                    apMaster.Save();
-
-                    var reserveMaster = apMaster.ToMockAppointmentItem();
-                    reserveMaster.Start = apiRrsrvMaster.StartTimestamp.ToDateTime();
-                    reserveMaster.End = apiRrsrvMaster.EndTimestamp.ToDateTime();
+                    apMaster.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
                     apMaster.ShutDownAllInstances();
 
-                    return reserveMaster;
+                    return null;
                 }
                 catch (Exception ex)
                 {
@@ -469,8 +466,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         }
 
         /// <summary>
-        /// Moves a single occurrence to the service's times and description. Returns false only
-        /// when the fallback save also fails.
+        /// Moves a single occurrence to the service's times and description. Returns false when
+        /// any step fails.
         /// </summary>
         public bool UpdateOccurrence(Microsoft.Office.Interop.Outlook.AppointmentItem occurrence, Dtos.AppointmentRecurrentDto updatedReserveDetail)
         {
@@ -489,13 +486,12 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             catch (Exception exception)
             {
                 ErrorLog.LogTheError(exception);
-                // A failed edit is still saved and reported as true. The occurrence may keep only
-                // the fields set before the error.
+                // A failed edit is discarded and reported as false.
                 try
                 {
-                    occurrence.Save();
+                    occurrence.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olDiscard);
                     occurrence.ShutDownAllInstances();
-                    return true;
+                    return false;
                 }
                 catch (Exception ex)
                 {

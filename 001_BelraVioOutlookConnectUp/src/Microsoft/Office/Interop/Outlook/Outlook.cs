@@ -662,6 +662,10 @@ namespace Microsoft.Office.Interop.Outlook
         RecurrencePattern GetRecurrencePattern();
 
         [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(61475)]
+        void Close([In] OlInspectorClose SaveMode);
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(61512)]
         void Save();
     }
@@ -950,6 +954,12 @@ namespace Microsoft.Office.Interop.Outlook
         olFolderNotes = 12,
         olFolderTasks = 13,
         olFolderDrafts = 16,
+    }
+    public enum OlInspectorClose
+    {
+        olSave = 0,
+        olDiscard = 1,
+        olPromptForSave = 2,
     }
     public enum OlItemType
     {
