@@ -85,6 +85,10 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
            string notes=DbRepositories.Db.Tables.PrivateAppointments.GetPrivateItemCustomerNotes(apItem.OutlookId);
 
            AppointmentItem oItem = Outlook.Services.Appointments.GetItem(apItem.OutlookId);
+            DateTime oldStart = oItem.Start;
+            DateTime oldEnd = oItem.End;
+            string oldSubject = oItem.Subject;
+            string oldCategories = oItem.Categories;
             string timeZone = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(appointmentRecurrent.ClientId);
             bool updateResult = true;
             if (!(Convert.ToDouble(timeZone) == TimeZoneInfo.Local.BaseUtcOffset.TotalHours))
@@ -92,11 +96,11 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 oItem.Start = Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.StartTimestamp, timeZone));
                 oItem.End = Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.EndTimestamp, timeZone));
                 
-                // This comparison runs after the new times have been assigned, so it compares the
-                // item with the values just written; updateResult decides whether Save runs at
+                // This comparison checks the new times against the times the item held before
+                // this update; updateResult decides whether Save runs at
                 // all.
-                if (oItem.Start == Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.StartTimestamp, timeZone)) 
-                                   && oItem.End ==Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.EndTimestamp, timeZone)))
+                if (oldStart == Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.StartTimestamp, timeZone)) 
+                                   && oldEnd ==Convert.ToDateTime(TimeZoneConversion.ConvertClientTimeZoneNativeTimeZone(appointmentRecurrent.EndTimestamp, timeZone)))
                 {
                     updateResult = false;
                 }
@@ -109,8 +113,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
                 oItem.Start = Convert.ToDateTime(appointmentRecurrent.StartTimestamp);
                 oItem.End = Convert.ToDateTime(appointmentRecurrent.EndTimestamp);
-                if (oItem.Start == Convert.ToDateTime(appointmentRecurrent.StartTimestamp) 
-                    && oItem.End ==Convert.ToDateTime(appointmentRecurrent.EndTimestamp))
+                if (oldStart == Convert.ToDateTime(appointmentRecurrent.StartTimestamp) 
+                    && oldEnd ==Convert.ToDateTime(appointmentRecurrent.EndTimestamp))
                 {
                     updateResult = false;
                 }
@@ -131,6 +135,10 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
                 oItem.Subject = notes;
                 oItem.Categories = AppConfig.AppointmentCategory != "" ? AppConfig.AppointmentCategory : "";
+            }
+            if (oItem.Subject != oldSubject || oItem.Categories != oldCategories)
+            {
+                updateResult = true;
             }
             if (updateResult)
             {
