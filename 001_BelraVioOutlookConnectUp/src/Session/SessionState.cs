@@ -565,6 +565,7 @@ namespace BelraVio.OutlookConnectUp.Session
 
         public static void UnBlockAllOutlookItems()
         {
+            _blockedOutlookItemsId = _blockedOutlookItemsId ?? new HashSet<string>();
             _blockedOutlookItemsId.Clear();
         }
 
@@ -595,8 +596,11 @@ namespace BelraVio.OutlookConnectUp.Session
         public static void StopDoNotListenTimer()
         {
             _doNotListen = false;
+            if (_doNotListenTimer == null)
+                return;
             _doNotListenTimer.Stop();
             _doNotListenTimer.Close();
+            _doNotListenTimer = null;
         }
 
         /// <summary>
@@ -614,8 +618,11 @@ namespace BelraVio.OutlookConnectUp.Session
         public static void StopDoNotListenTimerCustomer()
         {
             _doNotListenCustomer = false;
+            if (_doNotListenTimerCustomer == null)
+                return;
             _doNotListenTimerCustomer.Stop();
             _doNotListenTimerCustomer.Close();
+            _doNotListenTimerCustomer = null;
         }
 
         /// <summary>
@@ -816,6 +823,7 @@ namespace BelraVio.OutlookConnectUp.Session
         public static void PreventOutlookEventsPropagation()
         {
             _preventPropagation = true;
+            _allowPropagationTimer = null;
         }
 
         /// <summary>
@@ -826,18 +834,20 @@ namespace BelraVio.OutlookConnectUp.Session
         {
             
             var allowPropagationTimer = new Timer(1000);
+            _allowPropagationTimer = allowPropagationTimer;
             allowPropagationTimer.Elapsed += (sender, args) => UnBlockOutlookId(allowPropagationTimer);
             allowPropagationTimer.Start();
         }
 
         /// <summary>
-        /// Stops the timer passed in before clearing the flag, so each timer clears the flag only
-        /// once.
+        /// Stops the timer passed in before clearing the flag, so each timer clears the flag at
+        /// most once, and only while it is the latest one.
         /// </summary>
         private static void UnBlockOutlookId(Timer allowPropagationTimer)
         {
             allowPropagationTimer.Stop();
-            _preventPropagation = false;
+            if (allowPropagationTimer == _allowPropagationTimer)
+                _preventPropagation = false;
         }
 
 
@@ -966,6 +976,7 @@ namespace BelraVio.OutlookConnectUp.Session
         private static Tuple<DateTime, DateTime> _recurringDateRange;
         private static HashSet<string> _blockedOutlookItemsId;
         private static bool _preventPropagation;
+        private static Timer _allowPropagationTimer;
         private static AppConfigDto _appConfig;
         private static string _userMessage;
         private static bool _allowedToRun;
