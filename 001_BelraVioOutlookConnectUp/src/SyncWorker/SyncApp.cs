@@ -24,6 +24,7 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
         private static SyncTimerStatus _syncTimerStatus;
         private static bool          _isActivatedManually;
         private static AppConfigDto? _appConfig;
+        private static int           _isRunning;
 
         /// <summary>
         /// Gets ya sea que el proceso de sincronización esté activo.
@@ -76,6 +77,7 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
         /// Ejecuta el proceso de sincronización en segundo plano.
         /// </summary>
         private static void RunSyncProcess() {
+            if (System.Threading.Interlocked.CompareExchange(ref _isRunning, 1, 0) != 0) return;
             try {
                 var bgWorker = new BackgroundWorker();
                 // The status is set before the worker is chosen, so a disabled session still
@@ -97,6 +99,7 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
             } catch (Exception ex) {
                 // If the worker cannot be started, the session flags are restored here because the
                 // completion handler will never run.
+                System.Threading.Interlocked.Exchange(ref _isRunning, 0);
                 SyncFailedOrCompleted();
                 ErrorLog.LogTheError(ex);
             }
@@ -123,6 +126,8 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
                     ResetTimer();
                     _isActivatedManually = false;
                 }
+
+                System.Threading.Interlocked.Exchange(ref _isRunning, 0);
 
                 GC.Collect();
             } catch (Exception ex) {
@@ -254,9 +259,8 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
                 }
 
                 if (DateTime.Now.Subtract(startTime) < waitTime) {
-                    // This step needs the configuration read by InitSyncProcessManually. A run
-                    // that is only timer-driven and has never had a manual start leaves this field
-                    // null.
+                    // This step needs the configuration read by InitSyncProcessManually or by
+                    // the timer set-up.
                     if (_appConfig!.SyncNativeAppointments) {
                         SessionState.SetSyncProcessState(SyncResources.NativeAppointments);
                         // The first-sync flag from the configuration is passed to the native
@@ -391,6 +395,7 @@ namespace BelraVio.OutlookConnectUp.SyncWorker {
         /// </summary>
         private static void TimerSetUp() {
             var syncConfig = ConfigContext.ReadConfiguration();
+            _appConfig = syncConfig;
             // The frequency is in minutes and is converted to milliseconds, e.g. 15 gives 15 * 60
             // * 1000 = 900000 ms.
             var syncTime = syncConfig.SyncFrequency.ToSyncFrecuencyNumber() * 60 * 1000;
