@@ -270,8 +270,8 @@ namespace  BelraVio.OutlookConnectUp.ThisAddIn
                                 string locationId = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(localRapt.ClientId);
                                 // The location offset is stored as a string in hours and compared
                                 // with the machine's base UTC offset. The daylight-saving shift is
-                                // ignored, so times are converted only when the standard offsets
-                                // differ.
+                                // ignored, so SeriesHasChanged has converted the times only when
+                                // the standard offsets differ.
                                 if (Convert.ToDouble(locationId) == TimeZoneInfo.Local.BaseUtcOffset.TotalHours)
                                 {
                                     startTimestamp = mockItem.Start.ToApiDateTimeString();
@@ -280,9 +280,9 @@ namespace  BelraVio.OutlookConnectUp.ThisAddIn
                                 }
                                 else
                                 {
-                                    startTimestamp = TimeZoneConversion.ConvertNativeTimeZoneToClientTimeZone(mockItem.Start.ToString(), locationId).ToDateTime().ToApiDateTimeString();
-                                    endTimestamp = TimeZoneConversion.ConvertNativeTimeZoneToClientTimeZone(mockItem.End.ToString(), locationId).ToDateTime().ToApiDateTimeString();
-                                    recurrenceEend = TimeZoneConversion.ConvertNativeTimeZoneToClientTimeZone(mockItem.End.ToString(), locationId).ToDateTime().ToApiDateString();
+                                    startTimestamp = mockItem.Start.ToApiDateTimeString();
+                                    endTimestamp = mockItem.End.ToApiDateTimeString();
+                                    recurrenceEend = mockItem.End.ToApiDateString();
                                 }
 
 
@@ -1247,8 +1247,8 @@ namespace  BelraVio.OutlookConnectUp.ThisAddIn
 
             string outlookId = olkAppt.EntryID;
 
-            // Adds made by the add-in itself are blocked and ignored. The block is never released
-            // on this path, so later add events for the same EntryID are also ignored.
+            // Adds made by the add-in itself are blocked and ignored. The block taken here is
+            // released once the add has been handled.
             if (AppointmentExtensions.IsBlocked(outlookId)) return;
 
             AppointmentExtensions.Block(outlookId);
@@ -1274,6 +1274,7 @@ namespace  BelraVio.OutlookConnectUp.ThisAddIn
             }
             finally
             {
+                AppointmentExtensions.UnBlock(outlookId);
                 MarshalExtensions.ShutDownAllInstances(olkAppt);
             }
         }
