@@ -55,6 +55,13 @@ namespace BelraVio.OutlookConnectUp.UnSyncRepositories
                 {
                     UnSyncItems.Remove(outlookId, ActionTypes.NewAppointment);
                 }
+                else
+                {
+                    // The remote booking is removed again so the retry does not create a second one.
+                    Appointments.Remove(newAppointment.Id);
+                    return ResponseHandlerHelpers.ReturnBooleanRespose(AppMessages.FailMessages.UnsyncItems.CouldNotSyncAppointment,
+                        AppCodes.FailCodes.UnsyncItems.CouldNotSyncAppointment, false);
+                }
 
                 return BelraVio.OutlookConnectUp.ApiRepositories.ApiResponse.ResponseHandlerHelpers.ReturnBooleanRespose(AppMessages.SucceedMessages.UnSyncAppointments.CreateAppointment, 0,
                     true);
