@@ -146,6 +146,7 @@ namespace BelraVio.OutlookConnectUp.UnSyncRepositories
         public bool SetToRegularAppointment(UnSyncAppts item)
         {
             var outlookItem = OutlookRespositories.Outlook.Services.Appointments.GetItem(item.OutlookId);
+            if (outlookItem == null) return false;
             var trackedAppt = TrackedAppointments.GetAppts(item.OutlookId).FirstOrDefault();
             if (trackedAppt == null) return false;
 
