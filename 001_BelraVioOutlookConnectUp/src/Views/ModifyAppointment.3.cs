@@ -216,9 +216,9 @@ namespace BelraVio.OutlookConnectUp.Views
 
             
             // When the stored time is not among the available slots, the first slot is chosen. An
-            // empty slot list makes index 0 throw.
+            // empty slot list leaves the index at -1.
             cbTime.SelectedIndex = cbTime.FindString(time);
-            if (cbTime.SelectedIndex == -1) {
+            if (cbTime.SelectedIndex == -1 && cbTime.Items.Count > 0) {
                 cbTime.SelectedIndex = 0;
             }
 
@@ -585,7 +585,7 @@ namespace BelraVio.OutlookConnectUp.Views
 
             this.Cbfreq.SelectedItem = localRaptMaster.RecurAt;
 
-            // Only Week shows a selection panel. Month and every other value hide both panels.
+            // Week and Month each show their selection panel. Every other value hides both panels.
             if (Cbfreq.SelectedItem == "Week")
             {
                 pnWeekSelection.Visible = true;
@@ -595,7 +595,7 @@ namespace BelraVio.OutlookConnectUp.Views
             else if (Cbfreq.SelectedItem == "Month")
             {
                 pnWeekSelection.Visible = false;
-                pnMonthSelection.Visible = false;
+                pnMonthSelection.Visible = true;
 
             }
 
