@@ -261,6 +261,14 @@ namespace BelraVio.OutlookConnectUp.Views
         private void UpdatePrivateAppointmentCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             SessionState.AllowOutlookEventsPropagation();
+            if (e.Error != null)
+            {
+                ErrorLog.LogTheError(e.Error);
+                SetMessageLabel("");
+                ActivateSpiner(false);
+                ShowResponseMessage("Error updating Appointment", false);
+                return;
+            }
             bool success = _responseUpdatePrivateAppointments.ResponseObject != null;
             var message = success ? Infraestructure.AppMessages.SucceedMessages.PrivateAppointments.ModifyPrivateAppointment : _responseUpdatePrivateAppointments.ResponseMessage;
             SetMessageLabel("");
@@ -440,6 +448,15 @@ namespace BelraVio.OutlookConnectUp.Views
 
                 SessionState.AllowOutlookEventsPropagation();
 
+                if (_responseUpdateAppointment == null)
+                {
+                    SetMessageLabel("");
+                    ActivateSpiner(false);
+                    ShowResponseMessage("Error updating Appointment", false);
+                    lnkCancelAppointment.Enabled = true;
+                    return;
+                }
+
                 bool success = _responseUpdateAppointment.ResponseObject != null;
                 var message = success ? Infraestructure.AppMessages.SucceedMessages.Appointments.ModifyAppointment : _responseUpdateAppointment.ResponseMessage;
 
@@ -502,6 +519,7 @@ namespace BelraVio.OutlookConnectUp.Views
             catch (Exception ex)
             {
                 ErrorLog.LogTheError(ex);
+                _responseUpdateAppointment = null;
             }
         }
 
