@@ -231,11 +231,19 @@ namespace BelraVio.OutlookConnectUp.Views
                 if (SessionState.AppointmentsState == SyncResourcesStates.Offline) btnOfflineMode.Visible = true;
 
                 // Unsynced items are looked up by the Outlook EntryID and all others by the API
-                // id. LoadUnSyncedAppt throws when nothing is found, so that case goes straight to
-                // the catch below and skips the retry prompt.
-                _osAppt = _localApptSource == LocalApptSource.UnSyncItems
-                    ? LoadUnSyncedAppt(_outlookItem.EntryID)
-                    : LoadLocalAppointment(_apiApptId);
+                // id. LoadUnSyncedAppt throws when nothing is found, so that case is logged and
+                // treated as null, which leads to the retry prompt.
+                try
+                {
+                    _osAppt = _localApptSource == LocalApptSource.UnSyncItems
+                        ? LoadUnSyncedAppt(_outlookItem.EntryID)
+                        : LoadLocalAppointment(_apiApptId);
+                }
+                catch (Exception loadError)
+                {
+                    ErrorLog.LogTheError(loadError);
+                    _osAppt = null;
+                }
 
                 if (_osAppt != null && _osAppt.IsPrivate)
                 {
@@ -415,17 +423,16 @@ namespace BelraVio.OutlookConnectUp.Views
                 {
                     //services with addons
                     if(SessionState.ServicesAddons != null  && SessionState.Services != null) { 
-                        // First throws when an add-on id has no match for this location. The catch
-                        // then ends loading, and the fields after this point are left unset.
+                        // An add-on id with no match for this location is skipped.
                         ServiceWrapperDto selectedService = SessionState.ServicesAddons
                         .Where(item => item.serviceDetails.clientId == _osAppt.ClientId)
-                        .First(item => item.id == _osAppt.AddonServices[i]);
+                        .FirstOrDefault(item => item.id == _osAppt.AddonServices[i]);
                         if (selectedService != null)
                         {
                             // The items were added from SessionState.ServicesAddons in
                             // LoadServiceAddons, so the same instances are looked up here.
                             int index = clbServicesAddons.Items.IndexOf(selectedService);
-                            clbServicesAddons.SetItemCheckState(index, CheckState.Checked);
+                            if (index >= 0) clbServicesAddons.SetItemCheckState(index, CheckState.Checked);
                         }
                     }
                 }
