@@ -463,6 +463,8 @@ namespace BelraVio.OutlookConnectUp.Views
                     else
                     {
                         Globals.ThisAddin.Application.ActiveExplorer().Activate();
+                        btnSaveAppointment.Enabled = true;
+                        btnCancel.Enabled = true;
                         this.Focus();
                         return;
                     }
@@ -596,6 +598,7 @@ namespace BelraVio.OutlookConnectUp.Views
             _availableTimeSlotsEnd.Clear();
 
             LoadLocations();
+            cbLocation.SelectedValue = _localRrsrvDetail.ClientId;
 
             LoadAvailableTimeSlots(startString, endString);
 
@@ -626,10 +629,10 @@ namespace BelraVio.OutlookConnectUp.Views
                 cbTimeTo.DataSource = newTimeTo;
             }
 
-            // The location is set again by item after the slot reload, with change handlers held
+            // The location is set again by value after the slot reload, with change handlers held
             // back, so the save uses the occurrence's location.
             updatingForm = true;
-            this.cbLocation.SelectedItem = SessionState.Locations.Find(x => x.clientID == _localRrsrvDetail.ClientId);
+            this.cbLocation.SelectedValue = _localRrsrvDetail.ClientId;
             updatingForm = false;
         }
 
@@ -700,7 +703,11 @@ namespace BelraVio.OutlookConnectUp.Views
                 }
                 else
                 {
+                    ActivateSpiner(false);
+                    SetMessageLabel();
                     this.ShowMessage("End time can't be less than Start time");
+                    btnSaveAppointment.Enabled = true;
+                    btnCancel.Enabled = true;
                 }
             }
             else
@@ -763,7 +770,7 @@ namespace BelraVio.OutlookConnectUp.Views
             _availableTimeSlotsStart.Clear();
             _availableTimeSlotsEnd.Clear();
 
-            cbLocation.SelectedItem = SessionState.Locations.Find(x => x.clientID == _localRrsrvMaster.ClientId);
+            cbLocation.SelectedValue = _localRrsrvMaster.ClientId;
 
             LoadAvailableTimeSlots(startString, endString);
 
@@ -1231,10 +1238,20 @@ namespace BelraVio.OutlookConnectUp.Views
                             }
                                 
                         }
+                        else if (_openType == OpenApponintmentTypes.Series)
+                        {
+                            ShowValidationError(Dialogs.RecurringReserves.ValidateStartAndEndDate);
+                            btnSaveAppointment.Enabled = true;
+                            btnCancel.Enabled = true;
+                        }
 
                         if(_openType == OpenApponintmentTypes.Regular)
                         {
                             string resultValidation = ValidateRegularReserve(reserveStart, DateTime.Now);
+                            if (string.IsNullOrEmpty(resultValidation) && endTime.Item1 * 60 + endTime.Item2 <= startTime.Item1 * 60 + startTime.Item2)
+                            {
+                                resultValidation = "End time can't be less than Start time";
+                            }
 
                             if (string.IsNullOrEmpty(resultValidation))
                             {
