@@ -117,8 +117,8 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             try
             {
                 // The connection is opened by hand so the transaction and all deletes share it. If
-                // a delete throws, Close is skipped and the transaction is disposed without a
-                // commit, which rolls back every delete in the batch.
+                // a delete throws, the transaction is disposed without a commit, which rolls back
+                // every delete in the batch, and the catch closes the connection.
                 Db.Open();
                 using (IDbTransaction transaction = Db.BeginTransaction())
                 {
@@ -135,6 +135,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             }
             catch (Exception ex)
             {
+                Db.Close();
                 ErrorLog.LogTheError(ex);
             }
         }

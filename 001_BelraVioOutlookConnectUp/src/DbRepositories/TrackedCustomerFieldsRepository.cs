@@ -137,8 +137,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             try
             {
                 // The deletes run as one transaction. If any delete throws, none are committed and
-                // the connection is left open, because Close is skipped. An empty list just
-                // commits nothing.
+                // the catch closes the connection. An empty list just commits nothing.
                 Db.Open();
                 using (IDbTransaction transaction = Db.BeginTransaction())
                 {
@@ -153,6 +152,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             }
             catch (Exception ex)
             {
+                Db.Close();
                 ErrorLog.LogTheError(ex);
             }
         }

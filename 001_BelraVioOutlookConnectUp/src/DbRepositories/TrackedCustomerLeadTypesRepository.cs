@@ -111,8 +111,8 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
         {
             try
             {
-                // All deletes are committed together or not at all. On an exception the connection
-                // stays open, because Close is skipped.
+                // All deletes are committed together or not at all. On an exception the catch
+                // closes the connection.
                 Db.Open();
                 using (IDbTransaction transaction = Db.BeginTransaction())
                 {
@@ -127,6 +127,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             }
             catch (Exception ex)
             {
+                Db.Close();
                 ErrorLog.LogTheError(ex);
             }
         }

@@ -117,11 +117,12 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
 
                 }
             
-                // If a delete throws, this line is skipped and the connection stays open.
+                // If a delete throws, this line is skipped and the catch closes the connection.
                 Db.Close();
             }
             catch ( Exception exception )
             {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
             }
 

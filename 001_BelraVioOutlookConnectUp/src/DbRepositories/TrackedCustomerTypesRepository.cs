@@ -113,11 +113,12 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
 
                 }
             
-                // Skipped when a delete throws, leaving the connection open.
+                // Skipped when a delete throws; the catch then closes the connection.
                 Db.Close();
             }
             catch ( Exception exception )
             {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
             }
 

@@ -220,6 +220,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             }
             catch (Exception ex)
             {
+                Db.Close();
                 ErrorLog.LogTheError(ex);
             }
         }

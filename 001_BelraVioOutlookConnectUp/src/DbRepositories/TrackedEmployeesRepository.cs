@@ -114,11 +114,12 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
 
                 }
             
-                // Not reached if an exception is thrown inside the loop.
+                // Not reached if an exception is thrown inside the loop; the catch closes it then.
                 Db.Close();
             }
             catch ( Exception exception )
             {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
             }
 

@@ -207,6 +207,7 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
             }
             catch (Exception exception)
             {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
             }
         }
@@ -228,11 +229,12 @@ namespace BelraVio.OutlookConnectUp.DbRepositories
                     transaction.Commit();
                 }
 
-                // Left open when an exception occurs before this line.
+                // Closed by the catch when an exception occurs before this line.
                 Db.Close();
             }
             catch (Exception exception)
             {
+                Db.Close();
                 ErrorLog.LogTheError(exception);
                
             }
