@@ -171,16 +171,16 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 do
                 {
                     // Pages are numbered from 0.
-                    var apiReservesCountPage = Api.Services.Employees.GetAll(page);
+                    var apiEmployeesPage = Api.Services.Employees.GetAll(page);
                     // A null page throws into the catch below, so nothing from this run is stored
                     // for the pages not yet read.
-                    if (apiReservesCountPage == null)
+                    if (apiEmployeesPage == null)
                         throw new Exception("Error Getting Employees");
 
-                    apiEmployees.AddRange(apiReservesCountPage);
+                    apiEmployees.AddRange(apiEmployeesPage);
                     page++;
 
-                    itemCount = apiReservesCountPage.Count();
+                    itemCount = apiEmployeesPage.Count();
                 } while (itemCount >= 100);
 
                 // If the service has no staff, the local table is left as it is. An empty reply
@@ -191,14 +191,14 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 {
                     // Staff are matched on the service id. An id not found locally is added as a
                     // new row, and the comparison below is skipped for it.
-                    var localReserve = Db.Tables.TrackedEmployees.GetItem(employee.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedEmployees.GetItem(employee.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedEmployees.Add(employee);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(employee, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(employee, localItem);
 
                     if (!areEquals)
                     {
@@ -208,10 +208,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedEmployees.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiEmployees.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedEmployees.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedEmployees.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
@@ -236,14 +236,14 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 foreach (var manage in apiCustomerLeadType)
                 {
-                    var localReserve = Db.Tables.TrackedCustomerLeadTypes.GetItem(manage.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedCustomerLeadTypes.GetItem(manage.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedCustomerLeadTypes.Add(manage);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(manage, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(manage, localItem);
 
                     if (!areEquals)
                     {
@@ -253,10 +253,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerLeadTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiCustomerLeadType.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedCustomerLeadTypes.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedCustomerLeadTypes.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
@@ -278,14 +278,14 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 foreach (var manage in apiClientPaymentTypes)
                 {
-                    var localReserve = Db.Tables.TrackedClientPaymentTypes.GetItem(manage.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedClientPaymentTypes.GetItem(manage.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedClientPaymentTypes.Add(manage);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(manage, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(manage, localItem);
 
                     if (!areEquals)
                     {
@@ -295,10 +295,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedClientPaymentTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiClientPaymentTypes.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedClientPaymentTypes.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedClientPaymentTypes.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
@@ -320,14 +320,14 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 foreach (var manage in apiCustomerTypes)
                 {
-                    var localReserve = Db.Tables.TrackedCustomerTypes.GetItem(manage.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedCustomerTypes.GetItem(manage.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedCustomerTypes.Add(manage);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(manage, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(manage, localItem);
 
                     if (!areEquals)
                     {
@@ -337,10 +337,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerTypes.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = apiCustomerTypes.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedCustomerTypes.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedCustomerTypes.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
@@ -356,20 +356,20 @@ namespace BelraVio.OutlookConnectUp.Controllers
         {
             try
             {
-                var apiReserves = Api.Services.Customers.GetCustomerStatus();
+                var apiCustomerStatus = Api.Services.Customers.GetCustomerStatus();
 
-                if (apiReserves == null || !apiReserves.Any()) return;
+                if (apiCustomerStatus == null || !apiCustomerStatus.Any()) return;
 
-                foreach (var manage in apiReserves)
+                foreach (var manage in apiCustomerStatus)
                 {
-                    var localReserve = Db.Tables.TrackedCustomerStatus.GetItem(manage.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedCustomerStatus.GetItem(manage.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedCustomerStatus.Add(manage);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(manage, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(manage, localItem);
 
                     if (!areEquals)
                     {
@@ -378,11 +378,11 @@ namespace BelraVio.OutlookConnectUp.Controllers
                 }
 
                 var localIds = Db.Tables.TrackedCustomerStatus.GetAll().Select(x => x.Id).ToArray();
-                var recentApiIds = apiReserves.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var recentApiIds = apiCustomerStatus.Select(x => x.Id).ToArray();
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedCustomerStatus.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedCustomerStatus.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
@@ -405,14 +405,14 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 foreach (var manage in customerFieldsDtos)
                 {
-                    var localReserve = Db.Tables.TrackedCustomerFields.GetItem(manage.Id);
-                    if (localReserve == null)
+                    var localItem = Db.Tables.TrackedCustomerFields.GetItem(manage.Id);
+                    if (localItem == null)
                     {
                         Db.Tables.TrackedCustomerFields.Add(manage);
                         continue;
                     };
 
-                    var areEquals = CustomerExtensions.AreEquals(manage, localReserve);
+                    var areEquals = CustomerExtensions.AreEquals(manage, localItem);
 
                     if (!areEquals)
                     {
@@ -422,10 +422,10 @@ namespace BelraVio.OutlookConnectUp.Controllers
 
                 var localIds = Db.Tables.TrackedCustomerFields.GetAll().Select(x => x.Id).ToArray();
                 var recentApiIds = customerFieldsDtos.Select(x => x.Id).ToArray();
-                var appointmentsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
-                if (appointmentsToRemove.Any())
+                var idsToRemove = localIds.Where(x => !recentApiIds.Contains(x)).ToList();
+                if (idsToRemove.Any())
                 {
-                    Db.Tables.TrackedCustomerFields.RemoveRange(appointmentsToRemove);
+                    Db.Tables.TrackedCustomerFields.RemoveRange(idsToRemove);
                 }
             }
             catch (Exception e)
