@@ -86,6 +86,8 @@ namespace BelraVio.Tests
                 Assert.Equal(SyncResourcesStates.Offline, SessionState.ServicesState);
                 Assert.Equal(calendar, _addIn.Host.Outlook.Calendar.Contents.Count);
                 Assert.Equal(new[] { 1, 2, 3 }, Db.Tables.TrackedServices.GetServices().Select(x => x.Id).OrderBy(x => x));
+                // New Appointment still offers the stored services.
+                Assert.Equal(new[] { 1, 2, 3 }, SessionState.Services.Select(x => x.id).OrderBy(x => x));
                 Assert.Contains(Db.Tables.TrackedAppointments.GetAll(TrackAppointmentTypes.Appointment), x => x.ApiId == 301);
             }
             finally
@@ -95,6 +97,23 @@ namespace BelraVio.Tests
                 AddIn.WaitForSync();
             }
             Assert.Equal(SyncResourcesStates.Online, SessionState.AppointmentsState);
+        }
+
+        [Fact]
+        public void A_lead_type_removed_at_the_service_is_removed_from_the_local_copy_on_the_next_sync()
+        {
+            int id;
+            lock (_addIn.Service.Store)
+                id = (int)_addIn.Service.Store.Create("customerleadtypes", JObject.FromObject(new { clientId = 1, description = "Flyer", sortOrder = 4 }))["id"];
+            SyncApp.InitSyncProcessManually();
+            AddIn.WaitForSync();
+            Assert.Contains(Db.Tables.TrackedCustomerLeadTypes.GetAll(), x => x.Id == id);
+
+            lock (_addIn.Service.Store)
+                _addIn.Service.Store.Delete("customerleadtypes", new JObject { ["id"] = id });
+            SyncApp.InitSyncProcessManually();
+            AddIn.WaitForSync();
+            Assert.DoesNotContain(Db.Tables.TrackedCustomerLeadTypes.GetAll(), x => x.Id == id);
         }
     }
 }
