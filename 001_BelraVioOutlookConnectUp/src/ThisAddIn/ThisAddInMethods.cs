@@ -267,23 +267,12 @@ namespace  BelraVio.OutlookConnectUp.ThisAddIn
                                 string startTimestamp = string.Empty;
                                 string endTimestamp = string.Empty;
                                 string recurrenceEend = string.Empty;
-                                string locationId = DbRepositories.Db.Tables.TrackedLocations.GetTimeZoneOffSetForTheLocation(localRapt.ClientId);
-                                // The location offset is stored as a string in hours and compared
-                                // with the machine's base UTC offset. The daylight-saving shift is
-                                // ignored, so SeriesHasChanged has converted the times only when
-                                // the standard offsets differ.
-                                if (Convert.ToDouble(locationId) == TimeZoneInfo.Local.BaseUtcOffset.TotalHours)
-                                {
-                                    startTimestamp = mockItem.Start.ToApiDateTimeString();
-                                    endTimestamp = mockItem.End.ToApiDateTimeString();
-                                    recurrenceEend = mockItem.End.ToApiDateString();
-                                }
-                                else
-                                {
-                                    startTimestamp = mockItem.Start.ToApiDateTimeString();
-                                    endTimestamp = mockItem.End.ToApiDateTimeString();
-                                    recurrenceEend = mockItem.End.ToApiDateString();
-                                }
+                                // SeriesHasChanged has already converted the times to the
+                                // location's time zone where its standard offset differs from the
+                                // machine's (the daylight-saving shift is ignored).
+                                startTimestamp = mockItem.Start.ToApiDateTimeString();
+                                endTimestamp = mockItem.End.ToApiDateTimeString();
+                                recurrenceEend = mockItem.End.ToApiDateString();
 
 
 
