@@ -217,6 +217,21 @@ namespace BelraVio.Tests
         }
 
         [Fact]
+        public void Going_back_from_the_service_step_opens_the_customer_search_again()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                var services = OpenServices("Fischer", DateTime.Today.AddDays(5), dialogs);
+                Ui.Click(services, "pbBackChevron");
+
+                Assert.True(services.IsDisposed);
+                var search = AddIn.Opened<Search>();
+                Assert.True(search != null, string.Join(" | ", dialogs.Texts));
+                search.Close();
+            }
+        }
+
+        [Fact]
         public void Booking_while_the_service_is_unreachable_leaves_no_item_behind()
         {
             var at = DateTime.Today.AddDays(5).AddHours(15);
@@ -335,7 +350,9 @@ namespace BelraVio.Tests
                 using (new Offline())
                     Ui.Click(view, "lnkCancelAppointment");
 
-                // Only a cancel the service confirmed removes the calendar item and the local row.
+                // Only a cancel the service confirmed is reported and removes the calendar item and the local row.
+                Assert.False(view.IsDisposed);
+                Assert.DoesNotContain(dialogs.Texts, t => t.Contains("cancelled successfully"));
                 Assert.NotNull(Api.Services.Appointments.GetApiAppt(tracked.ApiId).ResponseObject);
                 Assert.NotNull(_addIn.OutlookItem<OutlookInterop.AppointmentItem>(tracked.OutlookId));
                 Assert.NotNull(Db.Tables.TrackedAppointments.GetItem(tracked.OutlookId));

@@ -72,6 +72,35 @@ namespace BelraVio.Tests
         }
 
         [Fact]
+        public void Cancelling_an_occurrence_the_service_no_longer_has_keeps_it_in_the_calendar_and_the_local_db()
+        {
+            var first = DateTime.Today.AddDays(24).AddHours(11);
+            var day = first.AddDays(7);
+            var id = CreateWeeklySeries(first, 202, first.DayOfWeek.ToString().Substring(0, 2).ToUpper());
+            var olk = _addIn.OutlookItem<OutlookInterop.AppointmentItem>(Db.Tables.RaptMaster.GetItem(id).EntryId);
+            lock (_addIn.Service.Store)
+            {
+                var occurrence = _addIn.Service.Store.Query("appointments", new JObject()).Single(a => (int)a["recurringId"] == id && ((string)a["startTimestamp"]).StartsWith(day.ToApiDateString()));
+                _addIn.Service.Store.Delete("appointments", new JObject { ["id"] = occurrence["id"] });
+            }
+            using (var dialogs = new Dialogs())
+            {
+                _addIn.Host.Outlook.Explorer.Select(olk.GetRecurrencePattern().GetOccurrence(day));
+                _addIn.Host.Invoke("OnCancelAppointment", "CancelAppointment");
+                var view = AddIn.Opened<ModifyAppointment>();
+                Assert.True(view != null, string.Join(" | ", dialogs.Texts));
+                Ui.Click(view, "lnkCancelAppointment");
+
+                // The service refused the removal: nothing is reported cancelled or removed here.
+                Assert.False(view.IsDisposed);
+                Assert.DoesNotContain(dialogs.Texts, t => t.Contains("cancelled successfully"));
+                Assert.Equal(day, olk.GetRecurrencePattern().GetOccurrence(day).Start);
+                Assert.Equal(4, Db.Tables.TrackedAppointments.GetAll(id).Count());
+                view.Close();
+            }
+        }
+
+        [Fact]
         public void Open_occurrence_and_series_load_them_and_save_changes_to_the_service()
         {
             var first = DateTime.Today.AddDays(23).AddHours(14);

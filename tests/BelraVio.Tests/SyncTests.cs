@@ -88,6 +88,7 @@ namespace BelraVio.Tests
                 Assert.Equal(new[] { 1, 2, 3 }, Db.Tables.TrackedServices.GetServices().Select(x => x.Id).OrderBy(x => x));
                 // New Appointment still offers the stored services.
                 Assert.Equal(new[] { 1, 2, 3 }, SessionState.Services.Select(x => x.id).OrderBy(x => x));
+                Assert.Equal("Women's haircut", SessionState.Services.Single(x => x.id == 1).title);
                 Assert.Contains(Db.Tables.TrackedAppointments.GetAll(TrackAppointmentTypes.Appointment), x => x.ApiId == 301);
             }
             finally

@@ -59,7 +59,7 @@ namespace BelraVio.OutlookConnectUp.Dtos
 
 
           /// <summary>
-          /// This copies only id and title to the wrapper, plus clientId, id, description, duration
+          /// This copies only id to the wrapper, plus clientId, id, title, description, duration
           /// and typeId to the details. Cost, sort order and other fields are dropped.
           /// </summary>
           public ServiceWrapperDto ToServiceWrapperDto()
@@ -68,7 +68,7 @@ namespace BelraVio.OutlookConnectUp.Dtos
               var details = new ServicesDto();
 
               wrapper.id = this.id;
-              wrapper.title = this.title;
+              details.title = this.title;
               
               details.clientId = this.clientId;
               details.id = id;

@@ -47,12 +47,12 @@ namespace BelraVio.OutlookConnectUp.Extensions
 
         /// <summary>
         /// Used for reserve (non-customer) series. The subject is compared with the first recurring
-        /// object's description, which falls back to "Reserved" when empty. RecurringObjects must
-        /// contain at least one element, or this throws.
+        /// object's description, which falls back to "Reserved" when empty or when there is no
+        /// recurring object.
         /// </summary>
         public static bool ReserveHasChanged(this RecurringAppointmentDto apiRaptMaster, RaptMaster localRaptMaster)
         {
-            string OriginDescription = apiRaptMaster.RecurringObjects.FirstOrDefault().Description;
+            string OriginDescription = apiRaptMaster.RecurringObjects.FirstOrDefault()?.Description;
             string reserveDescription = string.IsNullOrEmpty(OriginDescription) ? "Reserved" : OriginDescription;
             return !(apiRaptMaster.StartTimestamp.ToDateTime() == localRaptMaster.Start &&
                      apiRaptMaster.EndTimestamp.ToDateTime() == localRaptMaster.End &&

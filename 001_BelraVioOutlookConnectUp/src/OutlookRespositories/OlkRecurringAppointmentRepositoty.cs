@@ -667,6 +667,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
        		
        		clientId = localRapt.ClientId;
            	string roomName = string.Empty;
+       		// GetSubjectdata appends to subjectData, so it starts empty for this master.
+       		subjectData = null;
 
             if(masterAppointment.appointmentService[0].appointmentServiceRoom.Count() > 0)
             {
@@ -1100,6 +1102,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 	              var serviceName=string.Empty;
 
 	           	string roomName = string.Empty;
+	           	// GetSubjectdata appends to subjectData, so it starts empty for this master.
+	           	subjectData = null;
 	            if(noPresentRapts.masterAppointment.appointmentService[0].appointmentServiceRoom.Count() > 0)
 	            {
 	   				int roomId= Convert.ToInt32(noPresentRapts.masterAppointment.appointmentService[0].appointmentServiceRoom[0].roomId);
@@ -1893,8 +1897,6 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             for (var i = 0; i < amendListCnt; i++)
             {
                 AppointmentItem th = list[i];
-                th.Subject = "Modif ORiginal";
-                th.Save();
                 th = null;
             }
 
@@ -1906,7 +1908,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
         }
 
         /// <summary>
-        /// Each matched occurrence has its Body overwritten and is saved before it is recorded.
+        /// Each matched occurrence is recorded with its own Body and Subject.
         /// </summary>
         public IEnumerable<RaptDetail> MatchAppointments(IEnumerable<AppointmentRecurrentDto> raptSeries, string mockOlkItem)
         {
@@ -1927,9 +1929,6 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                     try
                     {
                         var occurence = olkRecur.GetOccurrence(occStartTime);
-                        
-                        occurence.Body = "This is modif";
-                        occurence.Save();
                         
                         var localOccurrence = new RaptDetail()
                         {

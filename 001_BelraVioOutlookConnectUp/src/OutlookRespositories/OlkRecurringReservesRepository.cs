@@ -22,12 +22,11 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             {
                 string subject;
                 // The subject comes from the first recurring object's description when the list is
-                // present, otherwise from Reason. Either way an empty value becomes "Reserved". An
-                // empty but non-null list makes First() throw, which lands in the catch and
-                // returns null.
+                // present, otherwise from Reason. Either way an empty value becomes "Reserved", as
+                // it does for an empty list.
                 if (apiRrsrvMaster.RecurringObjects != null)
                 {
-                    var reason = apiRrsrvMaster.RecurringObjects.First().Description;
+                    var reason = apiRrsrvMaster.RecurringObjects.FirstOrDefault()?.Description;
                     subject = string.IsNullOrEmpty(reason) ? "Reserved" : reason;
                 }
                 else

@@ -207,6 +207,9 @@ namespace BelraVio.OutlookConnectUp.Ribbons
         {
             if (apptForm.boolBackToSearch == true)
             {
+                // The closing search stays among the open forms until it is disposed, so the
+                // window check would find it and open no new search.
+                apptForm.Dispose();
                 OpenSearchCustomerView();
             }
 
@@ -1662,10 +1665,10 @@ namespace BelraVio.OutlookConnectUp.Ribbons
 
         private void CloseProgress()
         {
-            // This short pause gives the panel thread time to create the panel before it is
-            // closed. If the panel has not been created yet, Invoke has no window handle to
-            // marshal the close onto.
-            System.Threading.Thread.Sleep(200);
+            // The panel thread is given time to create the panel before it is closed: until it
+            // has, Invoke has no window handle to marshal the close onto.
+            while (!loadingPanel.IsHandleCreated && !loadingPanel.IsDisposed)
+                System.Threading.Thread.Sleep(10);
             if (!loadingPanel.IsDisposed)
                 loadingPanel.Invoke(new Action(loadingPanel.Close));
         }

@@ -118,6 +118,7 @@ namespace BelraVio.OutlookConnectUp.Views
                 else
                 {
                     Close();
+                    return;
                 }
                 appointment.CustomerId = customerId;
                 recurringAppointment.CustomerId = customerId;
@@ -693,7 +694,7 @@ namespace BelraVio.OutlookConnectUp.Views
 
                 // times holds the slots before today's filtering and actualSlots the filtered
                 // ones. The time step receives actualSlots.
-                if (times.Any() && roomValidation)
+                if (actualSlots.Any() && roomValidation)
                 {
                     // The duration is the main service plus every checked add-on. For example, 60
                     // + 15 + 15 gives 90.

@@ -210,7 +210,11 @@ namespace BelraVio.OutlookConnectUp.Views
                     // booking found by _osAppt.Id is removed.
                     if (trackedApp != null)
                     {
-                        aptoccurencedelete();
+                        if (!aptoccurencedelete())
+                        {
+                            MetroMessageBox.Show(this, CouldNotCancelMessage, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         string msg = "Appointment cancelled successfully";
                         MetroMessageBox.Show(this, msg, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         this.Close();
@@ -219,7 +223,11 @@ namespace BelraVio.OutlookConnectUp.Views
                     }
                     else
                     {
-                        regulardelete();
+                        if (!regulardelete())
+                        {
+                            MetroMessageBox.Show(this, CouldNotCancelMessage, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
                         string msg = "Appointment cancelled successfully";
                         MetroMessageBox.Show(this, msg, AppEnviroment.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         this.Close();
@@ -327,7 +335,12 @@ namespace BelraVio.OutlookConnectUp.Views
             _CancelAppt = app;
         }
 
-        private void regulardelete()
+        private const string CouldNotCancelMessage = "The appointment could not be cancelled.";
+
+        /// <summary>
+        /// Returns whether the service removed the appointment.
+        /// </summary>
+        private bool regulardelete()
         {
             // This is read outside the try, so a lookup failure is not logged here and skips the
             // unblock.
@@ -345,10 +358,12 @@ namespace BelraVio.OutlookConnectUp.Views
                     Db.Tables.TrackedAppointments.Remove(trackedApp.OutlookId);
                     Db.Tables.TrackedAddonServices.RemoveAll(trackedApp.ApiId);
                 }
+                return deleteApiResponse.ResponseObject;
             }
             catch (Exception ex)
             {
                 ErrorLog.LogTheError(ex);
+                return false;
             }
             finally
             {
@@ -357,11 +372,15 @@ namespace BelraVio.OutlookConnectUp.Views
             }
         }
 
-        private void aptoccurencedelete()
+        /// <summary>
+        /// Returns whether the service removed the occurrence.
+        /// </summary>
+        private bool aptoccurencedelete()
         {
-            // This removes the booking at the service, in local tracking and as a calendar item by
-            // ApiId before touching the series occurrence, without checking the API response.
+            // This removes the booking at the service and, once the service confirms it, in local
+            // tracking and as a calendar item by ApiId before touching the series occurrence.
             var deleteApiResponse = Api.Services.Appointments.Remove(_localTrackedAppDetails.ApiId);
+            if (deleteApiResponse == null || !deleteApiResponse.ResponseObject) return false;
             Db.Tables.TrackedAppointments.Remove(_localTrackedAppDetails.ApiId);
             Db.Tables.RaptMasterAddonServices.RemoveAll(_localTrackedAppDetails.ApiId);
             Outlook.Services.Appointments.Delete(_localTrackedAppDetails.ApiId);
@@ -388,6 +407,7 @@ namespace BelraVio.OutlookConnectUp.Views
             {
                 AppointmentExtensions.UnBlock(id);//Un-Block the outlook event specific to this appt, so that cancel details will raise cancel appt event
             }
+            return true;
         }
         private void LoadRoomsComboboxByClbAddons()
         {

@@ -838,7 +838,9 @@ namespace BelraVio.OutlookConnectUp.Views
             
             _context = new AppContext();
             // This constructor saves without showing the form: it starts the spinner and hands the
-            // DTO to a background worker straight away.
+            // DTO to a background worker straight away. The spinner's BeginInvoke needs a window
+            // handle, which a form that is never shown has only once it is created here.
+            CreateHandle();
             ActivateSpiner(true);
             this.saveAppt = saveAppt;
             this._saveAppt = _saveAppt;
@@ -859,10 +861,13 @@ namespace BelraVio.OutlookConnectUp.Views
             InitializeComponent();
 
             _context = new AppContext();
+            CreateHandle();
             ActivateSpiner(true);
             this.saveAppt = saveAppt;
             this._saveAppt = _saveAppt;
             this.outlookAppointment = _outlookAppointment;
+            // The update worker reads the Outlook item from _outlookItem.
+            this._outlookItem = OutlookRespositories.Outlook.Services.Appointments.GetItem(_outlookAppointment.EntryId);
 
             // An item without recurring detail is saved as a normal appointment, and the recurring
             // path below is skipped.
@@ -910,7 +915,7 @@ namespace BelraVio.OutlookConnectUp.Views
 
             var args = new List<object> { _saveAppt, _outlookItem };
 
-            _bgw.RunWorkerAsync(args);
+            _bgw.RunWorkerAsync(_saveAppt);
         }
 
         private void savedetails()

@@ -410,16 +410,15 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
                 var localRrsrvMastersCollection = RaptMasterTable.GetAllRReserveMasters(dateRange);
                 var localRrsrvMasters = localRrsrvMastersCollection.ToList();
                 var rrsrvMasters = EnumerableExtensions.ToHashSet(rrsrvMasterResponses.Item1);
+                // Canceled series are dropped before any comparison, so local copies of them
+                // fall into the untrack set and are removed from the database, and none is created.
+                rrsrvMasters.RemoveWhere(x => x.DefaultStatusId == SessionState.GetCanceledStatus());
                 
                 // The diff path runs only when both sides have series. If either side is empty,
                 // every local series in the range is deleted from Outlook and the database, and
                 // all server series are recreated.
                 if (localRrsrvMasters.Any() && rrsrvMasters.Any())
                 {
-                    // Canceled series are dropped before any comparison, so local copies of them
-                    // fall into the untrack set and are removed from the database.
-                    rrsrvMasters.RemoveWhere(x => x.DefaultStatusId == SessionState.GetCanceledStatus());
-                   
                     var rrsrvsToUntrack = GetRrsrvsToUntrack(rrsrvMasters, localRrsrvMasters);
                     
                     // UntrackRrsrvs clears only database rows. The Outlook items are deleted later
@@ -693,9 +692,9 @@ namespace BelraVio.OutlookConnectUp.Controllers.RecurringReserves
             {
                 CheckOccurrences(rsrv, olkApptItem, remoteDetails.Item1);
                 var localRsrvDetails = GetRrsrvDetailsFromSeries(remoteDetails.Item1, olkApptItem);
-                // Throws if the server series has no recurring objects. The first object's
-                // description becomes the stored subject.
-                var description = rsrv.RecurringObjects.First().Description; 
+                // The first object's description becomes the stored subject; with no recurring
+                // objects there is none.
+                var description = rsrv.RecurringObjects.FirstOrDefault()?.Description; 
                 var localRrsrvMaster = new RaptMaster
                 {
                     EntryId = olkApptItem.EntryId,
