@@ -913,8 +913,6 @@ namespace BelraVio.OutlookConnectUp.Views
             _bgw.DoWork += new System.ComponentModel.DoWorkEventHandler(this.UpdateAppointmentAsync1);
             _bgw.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.UpdateAppointmentCompleted);
 
-            var args = new List<object> { _saveAppt, _outlookItem };
-
             _bgw.RunWorkerAsync(_saveAppt);
         }
 
