@@ -105,8 +105,6 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 				var recurrence = olkItem.GetRecurrencePattern();
 				SetRecurrenceDates(recurrence, apiRaptMaster);
 
-				recurrence.NoEndDate = isEndless;
-
 				// When the location's offset differs from this machine's standard UTC offset, the
 				// API timestamps are converted to local time. Otherwise they are used as they are.
 				// BaseUtcOffset ignores daylight saving, so the comparison uses standard time on
@@ -127,7 +125,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 				{
 				
 					// In this branch PatternEndDate is first set from the converted end and then
-					// set again from the raw end unless the series is endless.
+					// set again from the raw end unless the series is endless; NoEndDate, set
+					// after the branch, clears the end again for an endless series.
 					recurrence.PatternEndDate = Convert.ToDateTime(apiRaptMaster.EndTimestamp.ConvertClientTimeZoneNativeTimeZone(_offset));
 				    recurrence.PatternStartDate = Convert.ToDateTime(apiRaptMaster.StartTimestamp); 
 					recurrence.StartTime = Convert.ToDateTime(apiRaptMaster.StartTimestamp);
@@ -139,6 +138,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 
 	                recurrence.EndTime = Convert.ToDateTime(apiRaptMaster.EndTimestamp);	
 				}
+
+				recurrence.NoEndDate = isEndless;
 
 				// Here, and after each Save, ShutDownAllInstances is a project extension that runs
 				// on the pattern or item before any further work.
@@ -819,6 +820,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 			// "FREQ=X" puts them one place earlier. For example,
 			// "INTERVAL=2;FREQ=WEEKLY;BYDAY=MO,WE" gives a weekly pattern every 2 weeks on Monday
 			// and Wednesday.
+			// Each rule starts from no days; the mask field is shared by every call on this instance.
+			loadDayofweek = 0;
 			string[] recurrenceRuleArray = recurringAppointmentSchedule.recurrenceRule.Split(new char[] { ';', ' ' });
 			string[] interValCount = recurrenceRuleArray[0].Split(new char[] { '=', ' ' });
 
@@ -841,9 +844,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 					string[] weekDay = recurrenceRuleArray[2].Split(new char[] { '=', ' ' });
 					List<string> weekDaysList = weekDay[1].Split(new char[] { ',', ' ' }).ToList();
 
-					// Day codes are ORed into the field loadDayofweek, not into a local variable.
-					// Days set by earlier calls on this instance therefore stay in the mask. Codes
-					// other than SU to SA are ignored.
+					// Day codes are ORed into the field loadDayofweek, cleared above. Codes other
+					// than SU to SA are ignored.
 					for (int lcw=0;lcw<weekDaysList.Count;lcw++)
 					{
 						if (weekDaysList[lcw] == "SU")
@@ -962,8 +964,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 					string[] weekDay = recurrenceRuleArray[1].Split(new char[] { '=', ' ' });
 					List<string> weekDaysList = weekDay[1].Split(new char[] { ',', ' ' }).ToList();
 
-					// Day codes are ORed into the field loadDayofweek. Anything already held in
-					// that field from an earlier call carries into this mask.
+					// Day codes are ORed into the field loadDayofweek, cleared above.
 					for ( var lcw=0;lcw<weekDaysList.Count;lcw++)
 					{
 						if (weekDaysList[lcw] == "SU")
@@ -1197,6 +1198,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 		    // "INTERVAL=n" puts FREQ in the second part and BYDAY or BYSETPOS after it, while
 		    // "FREQ=X" puts them one place earlier. A rule that starts with neither leaves the
 		    // pattern untouched.
+		    // Each rule starts from no days; the mask field is shared by every call on this instance.
+		    loadDayofweek = 0;
 		    string[] recurrenceRuleArray = apItem.RecurrenceRule.Split(new char[] { ';', ' ' });
 		    string[] interValCount = recurrenceRuleArray[0].Split(new char[] { '=', ' ' });
 
@@ -1219,8 +1222,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 		            string[] weekDay = recurrenceRuleArray[2].Split(new char[] { '=', ' ' });
 		            List<string> weekDaysList = weekDay[1].Split(new char[] { ',', ' ' }).ToList();
 
-		            // Day codes are ORed into the field loadDayofweek. Anything already held in
-		            // that field from an earlier call carries into this mask.
+		            // Day codes are ORed into the field loadDayofweek, cleared above.
 		            for (int lcw = 0; lcw < weekDaysList.Count; lcw++)
 		            {
 		                if (weekDaysList[lcw] == "SU")
@@ -1721,7 +1723,6 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             foreach (var raptDetail in raptSeries)
             {
                 var occurrenceDate = raptDetail.Start.ToDateTime();
-                var ap1 = recurrencePattern.GetOccurrence(occurrenceDate);
 
                 var apAppointment = DbRepositories.Db.Tables.RaptDetail.GetItem(raptDetail.APId);
                 
@@ -1729,6 +1730,7 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 
                 try
                 {
+                    var ap1 = recurrencePattern.GetOccurrence(occurrenceDate);
                     ap1.ItemProperties.Add("BelraVio", OlUserPropertyType.olText, true, Type.Missing);
                     ap1.ItemProperties["BelraVio"].Value = apAppointment.PropertyId;
                     ap1.Save();
@@ -1800,9 +1802,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
             items.IncludeRecurrences = true;
 
             Items restrictItems = null;
-            // Series are found by exact subject and then kept only where the EntryID equals the
-            // master's.
-            restrictItems = items.Restrict(string.Format("[Subject] = '{0}' AND ([IsRecurring] = True) AND ([Start] >= '{1:g}') AND ([End] <= '{2:g}')", olkItem.Subject, newStartOfCurrentDay, newEndOfCurrentDay));
+            // Series are found by exact subject (a quote in it doubled, as the filter reads it)
+            // and then kept only where the EntryID equals the master's.
+            restrictItems = items.Restrict(string.Format("[Subject] = '{0}' AND ([IsRecurring] = True) AND ([Start] >= '{1:g}') AND ([End] <= '{2:g}')", olkItem.Subject.Replace("'", "''"), newStartOfCurrentDay, newEndOfCurrentDay));
             var series = restrictItems.Cast<AppointmentItem>().Take(numberOfRaptInstances).Where(a => a.EntryID == olkItem.EntryID);
 
             return series;
@@ -1977,12 +1979,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
        {
            var defaultFolder = Globals.ThisAddin.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderCalendar) as Folder;
 
-           // This filters on [EntryID]. The result is null when nothing matches or when an error
-           // occurs.
-           var dateTimeValidRange = string.Format("[EntryID]={0}", entryId);
-
+           // Outlook's Restrict does not take [EntryID], so the items are matched on it as they
+           // are read. The result is null when nothing matches or when an error occurs.
            Items items;
-           Items calendarItems;
            List<AppointmentItem> calItems;
 
            try
@@ -1992,11 +1991,9 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
                 
                 items.Sort("[EntryID]");
                 
-                calendarItems = items.Restrict(dateTimeValidRange);
-				calItems = calendarItems.OfType<AppointmentItem>().ToList();
+				calItems = items.OfType<AppointmentItem>().Where(x => x.EntryID == entryId).ToList();
 				
 				items.ShutDownAllInstances();
-				calendarItems.ShutDownAllInstances();
 				
 				if (!calItems.Any()) return null;
 
@@ -2280,6 +2277,8 @@ namespace BelraVio.OutlookConnectUp.OutlookRespositories
 		    // This parses the rule the same way as the other SetRecurrenceDates and
 		    // SetRecurrencePattern methods. Any change to the rule layout has to be made in all
 		    // three.
+		    // Each rule starts from no days; the mask field is shared by every call on this instance.
+		    loadDayofweek = 0;
 		    string[] recurrenceRuleArray = rapt.recurringAppointmentSchedule.recurrenceRule.Split(new char[] { ';', ' ' });
 		    string[] interValCount = recurrenceRuleArray[0].Split(new char[] { '=', ' ' });
 
